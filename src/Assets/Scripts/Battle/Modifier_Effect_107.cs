@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class Modifier_Effect_107 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+
+        if (target is BattleEntity)
+        {
+            var roleStateComp = target.GetComponent<RoleStatusComponent>();
+            roleStateComp.immuneDeBuff++;
+            roleStateComp.commit();
+        }
+    }
+
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+
+        if (target is BattleEntity)
+        {
+            var roleStateComp = target.GetComponent<RoleStatusComponent>();
+            roleStateComp.immuneDeBuff++;
+            roleStateComp.commit();
+        }
+    }
+
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        var roleStateComp = target.GetComponent<RoleStatusComponent>();
+        roleStateComp.immuneDeBuff --;
+        roleStateComp.commit();
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class Modifier_Effect_11 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.cure.roleValue + comp.cure.equipValue, effect, skill.level);
+        comp.cure.skillValue += value;
+    }
+
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.cure.roleValue + comp.cure.equipValue, effect, skill.level);
+        comp.cure.buffValue += value;
+    }
+
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.cure.roleValue + comp.cure.equipValue, effect, skill.level);
+        comp.cure.buffValue -= value;
+    }
+}

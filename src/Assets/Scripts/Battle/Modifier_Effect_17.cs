@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class Modifier_Effect_17 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        
+        var comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.rotateSpeed.roleValue + comp.rotateSpeed.equipValue, effect, skill.level);
+        comp.rotateSpeed.skillValue += value;
+    }
+
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        
+        var comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.rotateSpeed.roleValue + comp.rotateSpeed.equipValue, effect, skill.level);
+        comp.rotateSpeed.buffValue += value;
+    }
+
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        var comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.rotateSpeed.roleValue + comp.rotateSpeed.equipValue, effect, skill.level);
+        comp.rotateSpeed.buffValue -= value;
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class Modifier_Effect_2 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.attackRate.roleValue + comp.attackRate.equipValue, effect, skill.level);
+        comp.attackRate.skillValue += value;
+    }
+
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.attackRate.roleValue + comp.attackRate.equipValue, effect, skill.level);
+        comp.attackRate.buffValue += value;
+    }
+    
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.attackRate.roleValue + comp.attackRate.equipValue, effect, skill.level);
+        comp.attackRate.buffValue -= value;
+    }
+}

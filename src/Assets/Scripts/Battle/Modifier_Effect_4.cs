@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class Modifier_Effect_4 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value =
+            GetFinalValue(comp.attackSpeedRate.roleValue + comp.attackSpeedRate.equipValue, effect, skill.level);
+        comp.attackSpeedRate.skillValue += value;
+    }
+
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value =
+            GetFinalValue(comp.attackSpeedRate.roleValue + comp.attackSpeedRate.equipValue, effect, skill.level);
+        comp.attackSpeedRate.buffValue += value;
+    }
+
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value =
+            GetFinalValue(comp.attackSpeedRate.roleValue + comp.attackSpeedRate.equipValue, effect, skill.level);
+        comp.attackSpeedRate.buffValue -= value;
+    }
+}

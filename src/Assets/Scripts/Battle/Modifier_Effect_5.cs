@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class Modifier_Effect_5 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.moveSpeed.roleValue + comp.moveSpeed.equipValue, effect, skill.level);
+        comp.moveSpeed.skillValue += value;
+    }
+
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.moveSpeed.roleValue + comp.moveSpeed.equipValue, effect, skill.level);
+        comp.moveSpeed.buffValue += value;
+    }
+    
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        AttributeComponent comp = target.GetComponent<AttributeComponent>();
+        float value = GetFinalValue(comp.moveSpeed.roleValue + comp.moveSpeed.equipValue, effect, skill.level);
+        comp.moveSpeed.buffValue -= value;
+    }
+}

@@ -1,0 +1,3 @@
+public class AccountInfo : IData {
+    public string id;
+}

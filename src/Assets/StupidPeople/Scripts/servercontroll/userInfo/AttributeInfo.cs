@@ -1,0 +1,5 @@
+[System.Serializable]
+public class AttributeInfo {
+    public string id;
+    public int level;
+}

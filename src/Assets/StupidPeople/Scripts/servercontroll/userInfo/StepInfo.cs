@@ -1,0 +1,9 @@
+using Foundation.Core.Bean;
+using UnityEngine;
+
+	public class stepInfo
+	{
+		private StepState guideState;
+		public string guideName = "step1";
+		public string lastStep = "";
+	}

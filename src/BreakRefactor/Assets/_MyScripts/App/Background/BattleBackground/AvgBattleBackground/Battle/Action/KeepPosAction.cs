@@ -1,0 +1,26 @@
+using CraftCompLite.Extension;
+
+using UnityEngine;
+
+public class KeepPosAction : InterruptDurationAction
+{
+    private TransformEntity target;
+
+    public KeepPosAction(TransformEntity entity)
+    {
+        target = entity;
+    }
+
+    public override void frameUpdate(float delta)
+    {
+        if (duration > 0)
+        {
+            duration -= delta;
+        }
+    }
+
+    public override void Interrupt()
+    {
+        base.Interrupt();
+    }
+}

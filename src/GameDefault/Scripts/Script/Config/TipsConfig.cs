@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TipsConfig
+{
+    public int ID;
+    public string Tips;
+}

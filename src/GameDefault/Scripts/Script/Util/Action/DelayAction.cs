@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class DelayAction : BaseAction
+{
+    private System.Action _handler;
+    public DelayAction(float delayTime, System.Action handler)
+    {
+        isComplete = false;
+        _countTime = delayTime;
+        _handler = handler;
+    }
+    public override void frameUpdate(float delta)
+    {
+        _countTime -= delta;
+        if (!isComplete && _countTime <= 0)
+        {
+            if (_handler != null) _handler.Invoke();
+            isComplete = true;
+        }
+    }
+
+    private float _countTime;
+    public void SetDelay(float time)
+    {
+        _countTime = time;
+        isComplete = false;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DepotData : IData
+{
+    public int defaultShowType = 1;
+	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+
+public class CastInterrupt
+{
+    public const int Spasticity = 1;
+
+}

@@ -1,0 +1,8 @@
+public class WeaponTrialData : IData
+{
+    public BattleType battleType;
+    public WeaponTrialData(BattleType battleType)
+    {
+        this.battleType = battleType;
+    }
+}

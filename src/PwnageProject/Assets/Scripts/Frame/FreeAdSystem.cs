@@ -1,0 +1,9 @@
+public class FreeAdSystem
+{
+    private BaseApp app;
+
+    public FreeAdSystem(BaseApp app)
+    {
+        this.app = app;
+    }
+}

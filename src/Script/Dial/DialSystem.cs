@@ -1,0 +1,27 @@
+using RSG;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DialSystem : BaseSystem
+{
+    public override IPromise DoInit()
+    {
+        GameObject go = GameObject.Instantiate(app.assetSystem.LoadGameObject("Dial/Prefabs/DialUI"));
+
+         app.layerSystem.addToUILayer(go.GetComponent<RectTransform>());
+        AddMediator(go.GetComponent<DialMediator>());
+
+        return base.DoInit();
+    }
+
+    public override IPromise DoStart()
+    {
+        app.adSystem.ShowScreenInsertion(false);
+        return base.DoStart();
+    }
+
+    public override IPromise DoStop()
+    {
+        return base.DoStop();
+    }
+}

@@ -1,0 +1,47 @@
+using RSG;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EquipAttrItemMeditor : BaseMediator
+{
+    [SerializeField]
+    private Text num;
+   
+    public void SetAttribute(int type, string name, float value)
+    {
+        if(type == -1)
+        {
+            num.text = "";
+        }
+        else if (type == 2)
+        {
+            num.text = name + ":  " + (value * 100).ToString("#0.0") + "%";
+        }
+        else
+        {
+            if (value % 1 > 0)
+            {
+                num.text = name + ":  " + (value).ToString("#0.0");
+            }
+            else
+            {
+                num.text = name + ":  " + (value);
+            }
+        }
+    }
+
+    public override IPromise DoInit()
+    {
+        return base.DoInit();
+    }
+
+    public override IPromise DoStart()
+    {
+        return base.DoStart();
+    }
+
+    public override IPromise DoStop()
+    {
+        return base.DoStop();
+    }
+}

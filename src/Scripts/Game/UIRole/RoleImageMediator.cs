@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RoleImageMediator : MonoBehaviour
+{
+	// Update is called once per frame
+	void Update()
+	{
+			
+	}
+}

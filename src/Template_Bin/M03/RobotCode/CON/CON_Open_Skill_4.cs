@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+public class CON_Open_Skill_4 : BTPrecondition
+{
+    public override bool IsTrue(BTWorkData wData)
+    {
+        AIEntityWorkingData workingData = wData.As<AIEntityWorkingData>();        
+        return (DateTime.Now - workingData.battleData.startTime).TotalSeconds > workingData.skillOpenTimes[4];
+    }
+}

@@ -1,0 +1,8 @@
+public class BattleRewardData
+{
+	public int id;
+
+	public int type;
+
+	public int num;
+}

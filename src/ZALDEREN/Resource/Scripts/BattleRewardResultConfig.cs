@@ -1,0 +1,4 @@
+public class BattleRewardResultData
+{
+	public int CurUserRanking;
+}

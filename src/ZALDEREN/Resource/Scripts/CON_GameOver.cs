@@ -1,0 +1,8 @@
+public class CON_GameOver : BTPrecondition
+{
+	public override bool IsTrue(BTWorkData wData)
+	{
+		AIEntityWorkingData aiworkingdata = wData.As<AIEntityWorkingData>();
+		return aiworkingdata.battleData.state >= BattleState.GAMEOVER;
+	}
+}

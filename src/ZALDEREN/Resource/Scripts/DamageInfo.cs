@@ -1,0 +1,12 @@
+public class DamageInfo
+{
+	public float value;
+
+	public DamageType damageType;
+
+	public BaseEntity source;
+
+	public BaseEntity target;
+
+	public SkillInfo skill;
+}
