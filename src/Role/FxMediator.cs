@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using RSG;
-using AppLog;
 using System;
 
 public class FxMediator : BaseMediator

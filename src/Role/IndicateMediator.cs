@@ -1,6 +1,5 @@
 using UnityEngine;
 using RSG;
-using AppLog;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using RSG;
-using AppLog;
 public class FxItemMediator : BaseMediator
 {
     protected MoveComponent moveComponent;

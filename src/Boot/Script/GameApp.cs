@@ -2,11 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
-using RedBlueGames.Tools.SpreadsheetImporter;
-using RedBlueGames.Tools.TextTyper.Internal;
 using System;
-using Base;
-using Shop.Message;
 using System.Numerics;
 using UnityEngine.UI;
 

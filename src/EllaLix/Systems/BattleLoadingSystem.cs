@@ -128,7 +128,7 @@ public class BattleLoadingSystem : BaseSystem
 
     private void CreatePlayerData(BattleData battleData)
     {
-        var player = new BattleEntity(battleData);
+        var player = new BattleEntity(battleData, null);
         player.nick = app.appData.userInfo.nick;
         var roleId = battleLoadingData.trialHeroID != 0 ? battleLoadingData.trialHeroID : app.appData.userInfo.roldId;
         player.roleConfig = app.configData.roleConfig[roleId];
@@ -269,7 +269,7 @@ public class BattleLoadingSystem : BaseSystem
     {
         var gmCareer = GMConfig.AI_Career;
         var aiConfigs = new List<AIConfig>();
-        if(gmCareer != CareerType.Null) {
+        if(gmCareer != CareerType.None) {
             aiConfigs = app.configData.bossAiConfigs.FindAll(ai => ai.Dan.IndexOf(app.appData.userInfo.Dan) >= 0 
                                                                    && app.configData.roleConfig[ai.UseHeros[0]].Career == gmCareer);
         }

@@ -26,7 +26,7 @@ public class HeroHitedAction : InterruptDurationUpdateAction
         }
     }
 
-    protected override void complete()
+    public override void complete()
     {
         resetRole();
     }

@@ -32,7 +32,7 @@ public class HeroJumpAction:InterruptDurationUpdateAction
 
     }
 
-    protected override void complete()
+    public override void complete()
     {
         resetHero();
     }

@@ -1,4 +1,3 @@
-using Assets.Scripts.Utils;
 using RSG;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Game.GameGuide;
 using UnityEngine;
 namespace Skill.Effect
 {

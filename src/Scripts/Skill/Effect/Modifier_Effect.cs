@@ -1,4 +1,3 @@
-using Skill.Buff;
 using UnityEngine;
 namespace Skill.Effect
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using Skill.Effect;
 
 /// <summary>
 /// 技能执行器。

@@ -1,4 +1,5 @@
 using UnityEngine;
+using SYVITRA;
 using UnityEngine.UI;
 
 using DG.Tweening;

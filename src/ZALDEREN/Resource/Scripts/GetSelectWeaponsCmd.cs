@@ -139,7 +139,7 @@ public class GetSelectWeaponsCmd : MsgCmd
 
 	public bool isBomb(WeaponType weaponType)
 	{
-		return weaponType >= WeaponType.FragGrenade && weaponType <= WeaponType.GunsightBomb;
+		return weaponType >= WeaponType.Grenade && weaponType <= WeaponType.FlashBomb;
 	}
 
 	public bool isAuxiliary(WeaponType weaponType)

@@ -294,7 +294,7 @@ public class BattleEntityComponent : IData, IComp
         return (pos - safeAreaEntity.GetComponent<MoveComponent>().pos).sqrMagnitude <= safeAreaEntity.radius * safeAreaEntity.radius;
     }
 
-    internal List<BaseEntity> GetRangeEntity(Func<Vector3, float, bool> isInRange, int heroType)
+    internal List<BaseEntity> GetRangeEntity(Func<Vector3, float, bool> isInRange, int heroType = (int)HeroType.PLAYER | (int)HeroType.BOX)
     {
         List<BaseEntity> ret = new List<BaseEntity>();
         if ((heroType & (int)HeroType.PLAYER) > 0)

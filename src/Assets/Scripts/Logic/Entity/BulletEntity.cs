@@ -42,7 +42,7 @@ public class BulletEntity : WarnEntity
         BulletComponent bulletComponent = source.GetComponent<BulletComponent>();
         bulletComponent.removeBullet(this);
         bulletComponent.commit();
-        if ((config.ProjectileType & (int)ProjectileType.BULLET) > 0)
+        if ((config.ProjectileType & (int)ProjectileType.warn) > 0)
         {
             WarnComponent warnComponent = source.GetComponent<WarnComponent>();
             warnComponent.removeCastNoProperty(this);

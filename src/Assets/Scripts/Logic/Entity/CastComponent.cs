@@ -21,7 +21,7 @@ public class CastComponent : IData, IComp
     {
         for (int i = 0; i < casts.Count; i++)
         {
-            if (casts[i].config.ProjectileType == (int)ProjectileType.BULLET)
+            if (casts[i].config.ProjectileType == (int)ProjectileType.warn)
             {
                 casts[i].frameUpdate(delta);
             }

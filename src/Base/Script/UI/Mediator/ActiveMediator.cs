@@ -1,4 +1,3 @@
-using Shop.Message;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using PureMVC.Patterns.Mediator.Extensions;
 using System.Numerics;
 using UnityEngine;
 using UnityEngine.UI;

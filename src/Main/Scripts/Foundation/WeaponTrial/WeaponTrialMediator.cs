@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using PureMVC.Patterns.Mediator.Extensions;
 using DG.Tweening;
 
 public class WeaponTrialMediator : BaseMediator

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AppData;
 
 /// <summary>
 /// 游戏战斗信息界面中介者类

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using DragonBones;
-using AppData;
 
 public class BattleMedalEffect : BaseMediator
 {

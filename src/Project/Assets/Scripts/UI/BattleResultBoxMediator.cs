@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using AppData;
 
 /// <summary>
 /// 游戏战斗信息界面中介者类

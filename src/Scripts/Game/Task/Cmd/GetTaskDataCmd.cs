@@ -59,7 +59,7 @@ public class GetTaskDataCmd : MsgCmd
        
         AppLog.Log("加载任务数据");
         app.cpsSystem.EventRequest("2013", "1");
-        promise.Resolve();
+        promise.Resolve(null);
         return promise;
     }
 }

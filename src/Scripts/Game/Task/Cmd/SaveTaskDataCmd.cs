@@ -22,7 +22,7 @@ public class SaveTaskDataCmd : MsgCmd
         Promise<object> promise = new Promise<object>();
         app.localStorageSystem.SetString("task_info", Newtonsoft.Json.JsonConvert.SerializeObject(app.appData.taskData));
         AppLog.Log("保存任务数据");
-        promise.Resolve();
+        promise.Resolve(null);
         return promise;
     }
 }

@@ -38,7 +38,7 @@ public class UpdateTaskCmd : MsgCmd
         app.appData.taskData.TaskListChange();
         app.appData.taskData.commit();
         new SaveTaskDataCmd(app).Send();
-        promise.Resolve();
+        promise.Resolve(null);
         return promise;
     }
 }

@@ -141,7 +141,7 @@ public class BattleData : IData
     {
         return !IsBoss(target);
     }
-    internal bool IsPlayer(BattleEntity target)
+    internal bool IsPlayer(BaseEntity target)
     {
         return target == playerInfo;
     }

@@ -1,4 +1,3 @@
-using git.renmezo.Logic;
 public class BattleStage : BaseStage
 {
     private BattleData battleData;

@@ -63,7 +63,7 @@ public class RefreshRankCmd: MsgCmd, UpdateAble
             foreach (RankType type in Enum.GetValues(typeof(RankType)))
             {
                 var rankByCareer = app.appData.rankData.rankByType[(RankType)type];
-                foreach (CareerType career in Enum.GetValues(type: typeof(CareerType)))
+                foreach (CareerType career in Enum.GetValues(typeof(CareerType)))
                 {
                     List<RankInfo> rankList = rankByCareer[(CareerType)career];
                     RankInfo info = null;
@@ -137,7 +137,7 @@ public class RefreshRankCmd: MsgCmd, UpdateAble
 
     void BalanceRankReward()
     {
-        foreach (CareerType career in Enum.GetValues(type: typeof(CareerType)))
+        foreach (CareerType career in Enum.GetValues(typeof(CareerType)))
         {
             app.appData.rankData.TodayKill[(CareerType)career] = 0;
             app.appData.rankData.TodayWin[(CareerType)career] = 0;

@@ -1,4 +1,3 @@
-using Foundation.Core;
 
 public class EquipInfo: IData {
     public const string EQUIP_CHANGE = "EQUIP_CHANGE";

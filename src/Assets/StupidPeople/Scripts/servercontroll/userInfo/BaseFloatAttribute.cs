@@ -1,5 +1,4 @@
 using System;
-using Foundation.Core;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,4 +1,3 @@
-using Foundation.Core;
 
 public class BaseIntAttribute {
     private int _baseValue = 0;

@@ -1,4 +1,3 @@
-using Foundation.Core.Bean;
 using UnityEngine;
 
 	public class stepInfo

@@ -25,11 +25,11 @@ public class InterruptDurationUpdateAction : InterruptDurationAction
         }
     }
 
-    public virtual void execute()
+    public override void execute()
     {
     }
 
-    protected virtual void complete()
+    public override void complete()
     {
     }
 }

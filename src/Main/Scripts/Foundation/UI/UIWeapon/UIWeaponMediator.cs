@@ -1,4 +1,3 @@
-using PureMVC.Patterns.Mediator.Extensions;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class RoleTrialSystem : BaseSystem
 {
     public override RSG.IPromise DoInit()

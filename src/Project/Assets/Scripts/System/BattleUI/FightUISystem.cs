@@ -1,5 +1,4 @@
 using UnityEngine;
-using AppData;
 
 /// <summary>
 /// 游戏界面系统
@@ -29,7 +28,7 @@ public class FightUISystem : BaseSystem
 
         var battleData = (BattleData)this.stageData;
         var battleResultMB = ui.GetComponent<BattleResultMediator>();
-        if (battleData.battleType == AppData.BattleType.Boss)
+        if (battleData.battleType == BattleType.Boss)
         {
             battleResultMB.BattleResultView.SetActive(false);
         }

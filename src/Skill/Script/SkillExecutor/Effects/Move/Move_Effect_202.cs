@@ -1,5 +1,4 @@
 using UnityEngine;
-using WordSpace;
 
 public class Move_Effect_202 : BaseEffect
 {

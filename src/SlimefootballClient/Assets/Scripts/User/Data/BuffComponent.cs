@@ -202,7 +202,7 @@ public class BuffComponent : IData, IComp
 
         buffTargets.AddRange(battleEntityComponent.GetRangeEntity(rectRangeInfo.IsInRange));
 
-        buffInfo.source.GetComponent<MoveComponent>().ShowRange(rectRangeInfo);
+        buffInfo.source.GetComponent<MoveComponent>().ShowRange(new IIndicateInfo[] { rectRangeInfo });
 
         buffInfo.source.GetComponent<MoveComponent>().commit();
     }

@@ -23,7 +23,7 @@ public class Action_Effect_601 : BaseEffect
 
             
             MoveComponent moveComponent = target.GetComponent<MoveComponent>();
-            battleEntity.PlayerPosFx("Battle/Prefabs/SpecialEffects/21_shouji", moveComponent.forward, moveComponent.pos + Vector3.up*0.5f);
+            battleEntity.PlayerPosFx("Battle/Prefabs/SpecialEffects/21_shouji", moveComponent.forward, moveComponent.pos + Vector3.up*0.5f, GetFinalValue(0, effect, 1));
             battleEntity.commit();
         }
         if (target is BattleEntity)

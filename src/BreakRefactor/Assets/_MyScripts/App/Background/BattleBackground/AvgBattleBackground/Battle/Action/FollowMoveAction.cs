@@ -1,4 +1,3 @@
-using CraftCompLite.Extension;
 
 using UnityEngine;
 
@@ -43,7 +42,7 @@ public class FollowMoveAction : InterruptDurationUpdateAction
         }
     }
 
-    protected override void complete()
+    public override void complete()
     {
         base.complete();
     }

@@ -1,5 +1,3 @@
-using CraftCompLite.Extension;
-using CraftCompLite.Implicit;
 using UnityEngine;
 
 public class HeroModelRotationAction : InterruptDurationUpdateAction
@@ -28,7 +26,7 @@ public class HeroModelRotationAction : InterruptDurationUpdateAction
         heroModelComponent.commit();
     }
 
-    protected override void complete()
+    public override void complete()
     {
         resetHero();
     }

@@ -1,4 +1,3 @@
-using CraftCompLite.Extension;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -52,7 +51,7 @@ public class HeroMoveAction : InterruptDurationUpdateAction
         }
     }
 
-    protected override void complete()
+    public override void complete()
     {
         resetRole();
     }

@@ -1,4 +1,3 @@
-using CraftCompLite.Extension;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -58,7 +57,7 @@ public class HitBackMoveAction : InterruptDurationUpdateAction
         }
     }
 
-    protected override void complete()
+    public override void complete()
     {
         resetRole();
     }

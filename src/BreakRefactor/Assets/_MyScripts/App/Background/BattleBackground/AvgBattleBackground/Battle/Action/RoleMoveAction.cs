@@ -1,4 +1,3 @@
-using CraftCompLite.Extension;
 
 using UnityEngine;
 using UnityEngine.AI;

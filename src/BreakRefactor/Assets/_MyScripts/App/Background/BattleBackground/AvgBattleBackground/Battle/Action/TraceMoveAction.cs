@@ -1,4 +1,3 @@
-using CraftCompLite.Extension;
 
 using UnityEngine;
 
@@ -51,7 +50,7 @@ public class TraceMoveAction : InterruptDurationUpdateAction
         moveComponent.commit();
     }
 
-    protected override void complete()
+    public override void complete()
     {
         base.complete();
     }

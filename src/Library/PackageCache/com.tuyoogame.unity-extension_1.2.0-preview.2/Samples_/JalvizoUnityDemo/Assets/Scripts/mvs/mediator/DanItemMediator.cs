@@ -1,7 +1,6 @@
 using UnityEngine;
 using RSG;
 using UnityEngine.UI;
-using System.Numerics;
 
 public class DanItemMediator : BaseMediator
 {

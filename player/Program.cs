@@ -1,0 +1,95 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// The start: does the Unity player's part and no more. It runs the game's [RuntimeInitializeOnLoadMethod]s, loads
+// the Startup scene with its GameApp, steps frames and turns typed lines into the player's input.
+public static class Player
+{
+    // Starts the game as the Unity player does: a fresh engine, the load-time methods, the Startup scene's GameApp.
+    public static GameApp Start()
+    {
+        Engine.Reset();
+        foreach (MethodInfo method in typeof(GameApp).Assembly.GetTypes()
+                     .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                     .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null))
+        {
+            method.Invoke(null, null);
+        }
+        Engine.Step();
+        GameApp app = GameObject.Find("GameApp").GetComponent<GameApp>();
+        Engine.Step();
+        return app;
+    }
+
+    // One input line (see README); what it prints goes to output. False once the line asks to quit.
+    public static bool Execute(string line, TextWriter output)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        string arg = words.Length > 1 ? words[1] : null;
+        switch (words[0])
+        {
+            case "click": Deliver(arg, output, go => EventSystem.Click(go)); break;
+            case "down": Deliver(arg, output, go => EventSystem.PointerDown(go)); break;
+            case "up": Deliver(arg, output, go => EventSystem.PointerUp(go)); break;
+            case "drag":
+                if (words.Length == 4)
+                {
+                    var delta = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                    Deliver(arg, output, go => EventSystem.DragBy(go, delta));
+                }
+                else
+                {
+                    GameObject target = words.Length > 2 ? Engine.FindForInput(words[2]) : null;
+                    if (target == null) output.WriteLine("no active object " + (words.Length > 2 ? words[2] : "(target missing)"));
+                    else Deliver(arg, output, go => EventSystem.Drag(go, target));
+                }
+                break;
+            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Step(); break;
+            case "wait": Engine.Run(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); break;
+            case "show": Show(output); break;
+            case "quit": return false;
+            default: output.WriteLine("unknown input: " + line); break;
+        }
+        return !Application.quitRequested;
+    }
+
+    static void Deliver(string name, TextWriter output, Func<GameObject, bool> send)
+    {
+        GameObject go = name == null ? null : Engine.FindForInput(name);
+        if (go == null) output.WriteLine("no active object " + name);
+        else if (!send(go)) output.WriteLine(name + " did not take the input");
+        Engine.Step();
+    }
+
+    // The active objects' Text contents (name: text) and the open panels (the outermost active mediators).
+    static void Show(TextWriter output)
+    {
+        GameObject[] active = Engine.SceneObjects().Where(go => go.activeInHierarchy).ToArray();
+        foreach (GameObject go in active)
+            foreach (Text text in go.GetComponents<Text>())
+                if (text.enabled && !string.IsNullOrEmpty(text.text)) output.WriteLine(go.name + ": " + text.text);
+        var panels = active.SelectMany(go => go.GetComponents<BaseMediator>()).Where(m => !HasMediatorAbove(m.transform.parent));
+        output.WriteLine("open: " + string.Join(", ", panels.Select(m => m.GetType().Name)));
+    }
+
+    static bool HasMediatorAbove(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            if (t.gameObject.GetComponents<BaseMediator>().Length > 0) return true;
+        return false;
+    }
+
+    public static void Main(string[] args)
+    {
+        Start();
+        string line;
+        while ((line = Console.ReadLine()) != null && Execute(line, Console.Out)) { }
+    }
+}

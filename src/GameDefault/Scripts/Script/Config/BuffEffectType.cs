@@ -1,0 +1,7 @@
+/// <summary>
+/// buff 作用的对象(BuffComponent.GetBuffBySkillAndType)
+/// </summary>
+public enum BuffEffectType
+{
+    Attack = 1,  //攻击
+}

@@ -1,0 +1,76 @@
+// Unity stand-in: UnityEngine.Networking.UnityWebRequest. There is no network here: a request for a local
+// file (a file path or a file:// URL) reads the file; any other URL fails with a network error.
+using System;
+using System.IO;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest
+    {
+        private string url;
+        public DownloadHandler downloadHandler { get; private set; } = new DownloadHandler();
+        public bool isNetworkError { get; private set; }
+        public bool isHttpError => false;  // no HTTP server answers here, so there is never an HTTP status error
+        public string error { get; private set; }
+
+        public static UnityWebRequest Get(string uri)
+        {
+            return new UnityWebRequest { url = uri };
+        }
+
+        /// <summary>Performs the request; the operation returned is done when the answer (or the error) is in.</summary>
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
+            string path = LocalPath(url);
+            if (path == null)
+            {
+                Fail("Cannot resolve destination host");
+            }
+            else
+            {
+                try
+                {
+                    downloadHandler.data = File.ReadAllBytes(path);
+                }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                {
+                    Fail("Cannot open file: " + path);
+                }
+            }
+            operation.Complete();
+            return operation;
+        }
+
+        private void Fail(string message)
+        {
+            isNetworkError = true;
+            error = message;
+        }
+
+        // the file a URL names, or null for a URL that needs the network
+        private static string LocalPath(string url)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return null;
+            }
+            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            {
+                return new Uri(url).LocalPath;
+            }
+            return url.Contains("://") ? null : url;
+        }
+    }
+
+    /// <summary>What SendWebRequest returns: a coroutine waits on it until the request is done.</summary>
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+    }
+
+    public class DownloadHandler
+    {
+        /// <summary>The bytes received (null until a request succeeds).</summary>
+        public byte[] data { get; internal set; }
+    }
+}
