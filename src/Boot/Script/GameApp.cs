@@ -105,6 +105,7 @@ public class GameApp : BaseApp
             promises.Add(new GetRankDataCmd(this).Send());
             promises.Add(new GetBattleResultBoxDataCmd(this).Send());
             promises.Add(new GetAdCountInfoCmd(this).Send());
+            promises.Add(new GetDepotDataCmd(this).Send());
         
 
             RSG.Promise<System.Object>.All(promises).Then(e =>

@@ -433,6 +433,13 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
             return reward.config.ID == app.appData.userInfo.Dan;
         });
         int spriteType = 1;
+        for (int i = 0; i < starGrid.transform.childCount; i++)
+        {
+            if (starGrid.transform.GetChild(i) != starImg.transform)
+            {
+                Destroy(starGrid.transform.GetChild(i).gameObject);
+            }
+        }
         for (int i = 1; i <= danReward.config.Star; i++)
         {
             Image star = Instantiate(starImg, starGrid.transform);
@@ -648,7 +655,7 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
         if (app.appData.guideData.isInStep(8))
         {
             app.appData.guideData.closeIndex = 8;
-            new SaveGuideDataCmd(app);
+            new SaveGuideDataCmd(app).Send();
             app.appData.guideData.commit();
             //第一次进入战斗 上报系统
             app.cpsSystem.EventRequest("23", "1");

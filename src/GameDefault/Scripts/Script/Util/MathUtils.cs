@@ -8,8 +8,8 @@ public class MathUtils
     /// </summary>
     public enum ValueConfigKey
     {
-        RandIntervalAlll = 47,       //离线补算的最大刷新次数
-        RandInterTime = 48,          //AI 排行刷新间隔（秒）
-        RankRewardIntervalTime = 49, //排行结算间隔（分钟）
+        RandIntervalAlll = 110,      //离线补算的最大刷新次数
+        RandInterTime = 111,         //AI 排行刷新间隔（秒）
+        RankRewardIntervalTime = 112, //排行结算间隔（分钟）
     }
 }
