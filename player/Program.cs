@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // The start: does the Unity player's part and no more. It runs the game's [RuntimeInitializeOnLoadMethod]s, loads
-// the Startup scene with its GameApp, steps frames and turns typed lines into the player's input.
+// the Startup scene with its GameApp, runs the first second of frames, then turns typed lines into the player's input.
 public static class Player
 {
     // Starts the game as the Unity player does: a fresh engine, the load-time methods, the Startup scene's GameApp.
@@ -89,6 +89,7 @@ public static class Player
     public static void Main(string[] args)
     {
         Start();
+        Engine.Run(1f);
         string line;
         while ((line = Console.ReadLine()) != null && Execute(line, Console.Out)) { }
     }
