@@ -51,6 +51,7 @@ public static class Player
                     else Deliver(arg, output, go => EventSystem.Drag(go, target));
                 }
                 break;
+            case "type": Deliver(arg, output, go => Type(go, string.Join(" ", words.Skip(2)))); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Step(); break;
             case "wait": Engine.Run(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); break;
             case "show": Show(output); break;
@@ -58,6 +59,15 @@ public static class Player
             default: output.WriteLine("unknown input: " + line); break;
         }
         return !Application.quitRequested;
+    }
+
+    // Typing into an active InputField (redeem codes).
+    static bool Type(GameObject go, string text)
+    {
+        InputField field = go.GetComponents<InputField>().FirstOrDefault();
+        if (field == null || !field.isActiveAndEnabled) return false;
+        field.text = text;
+        return true;
     }
 
     static void Deliver(string name, TextWriter output, Func<GameObject, bool> send)

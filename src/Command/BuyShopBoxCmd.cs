@@ -44,12 +44,12 @@ public class BuyShopBoxCmd : MsgCmd
                 });
 
 
-                app.appData.shopBoxesData.woodTime = app.configData.gameConfig[8].Value *1000;
-                app.appData.shopBoxesData.commit();
                 if (app.appData.shopBoxesData.boxBuyRecord.ContainsKey(info.config.Pos)) {
                     count++;
                 }
                 app.appData.shopBoxesData.boxBuyRecord[info.config.Pos] = count;
+                app.appData.shopBoxesData.woodTime = app.updateSystem.localTime + app.configData.gameConfig[8].Value *1000;
+                app.appData.shopBoxesData.commit();
 
                 info.commit();
 

@@ -99,8 +99,8 @@ public class DropTextItemMediator : WorldElement
     {
         Vector3 dirNor = Vector3.zero;
         dirNor.y = 0.8f;
-        float posX = -1 + Utils.CountRoundRandom(0, 1) * 2;
-        float posZ = -1 + Utils.CountRoundRandom(0, 1) * 2;
+        float posX = -1 + Utils.CountRoundRandom(0f, 1f) * 2;
+        float posZ = -1 + Utils.CountRoundRandom(0f, 1f) * 2;
         dirNor.z = posZ;
         dirNor.x = posX;
         dirNor.Normalize();

@@ -44,8 +44,8 @@ namespace UnityEngine.EventSystems
         }
 
         // Drags the object by an offset (the joystick, the lobby's role rotation). The finger stays down for
-        // holdSeconds of engine frames after the move (a held joystick steers meanwhile), then lifts.
-        public static bool DragBy(GameObject go, Vector2 delta, float holdSeconds = 0f)
+        // holdSeconds of engine frames after the move (a held joystick steers meanwhile: a second by default), then lifts.
+        public static bool DragBy(GameObject go, Vector2 delta, float holdSeconds = 1f)
         {
             var data = Pointer(go);
             GameObject dragged = Press(go, data);

@@ -3,7 +3,10 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public Collider() { PhysicsContacts.Ensure(); }
+        // Every collider made, in creation order (the physics queries walk these, not the whole scene).
+        internal static readonly System.Collections.Generic.List<Collider> made = new System.Collections.Generic.List<Collider>();
+
+        public Collider() { PhysicsContacts.Ensure(); made.Add(this); }
 
         public bool enabled { get; set; } = true;
 

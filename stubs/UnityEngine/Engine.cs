@@ -73,7 +73,8 @@ namespace UnityEngine
         // Called once per frame after Update (physics trigger messages, tweens register themselves here).
         public static void AddFrameHook(Action hook) { if (!hooks.Contains(hook)) hooks.Add(hook); }
 
-        // The active object named NAME (or whose path ends with "A/B"); the most recently created or activated wins.
+        // The active object named NAME (or whose path ends with "A/B", a part "row#N" being the N-th of the same-named
+        // siblings); the most recently created or activated wins.
         public static GameObject FindForInput(string nameOrPath)
             => objects.Where(go => go.Live && PathMatches(go, nameOrPath)).OrderByDescending(go => go.activationStamp).FirstOrDefault();
 
@@ -95,8 +96,18 @@ namespace UnityEngine
             string[] parts = path.Trim('/').Split('/');
             Transform t = go.transform;
             for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
-                if (t == null || t.name != parts[i]) return false;
+                if (t == null || !NameMatches(t, parts[i])) return false;
             return !path.StartsWith("/") || t == null;
+        }
+
+        // "name#N": the N-th (from 1) of the same-named siblings in their order (rows made from one template).
+        static bool NameMatches(Transform t, string part)
+        {
+            int hash = part.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) return t.name == part;
+            string name = part.Substring(0, hash);
+            return t.name == name && t.parent != null
+                   && t.parent.children.Where(c => c.name == name && !c.destroyed).ToList().IndexOf(t) == n - 1;
         }
 
         internal static void QueueDestroy(Object obj, float delay)

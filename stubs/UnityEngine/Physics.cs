@@ -14,12 +14,9 @@ namespace UnityEngine
         internal static List<Collider> ActiveColliders(int layerMask)
         {
             var found = new List<Collider>();
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (!go.Live || (layerMask & (1 << go.layer)) == 0) continue;
-                foreach (Collider c in go.GetComponents<Collider>())
-                    if (c.Active) found.Add(c);
-            }
+            Collider.made.RemoveAll(c => c.destroyed);
+            foreach (Collider c in Collider.made)
+                if (c.Active && (layerMask & (1 << c.gameObject.layer)) != 0) found.Add(c);
             return found;
         }
 

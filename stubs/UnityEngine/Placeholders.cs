@@ -24,6 +24,8 @@ namespace UnityEngine
         // A scene object asked by GameObject.Find (name or path "A/B"), made once and kept.
         internal static GameObject SceneObject(string path)
         {
+            // {"GameObject.Find": {"name": "Scene"}}: an object only that scene has; in the others Find gives null.
+            if (View("GameObject.Find")?[path] is JToken scene && (string)scene != SceneManagement.SceneManager.GetActiveScene().name) return null;
             if (sceneObjects.TryGetValue(path, out GameObject kept) && kept) return kept;
             string[] parts = path.Trim('/').Split('/');
             GameObject go = parts.Length == 1
@@ -41,6 +43,10 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var prefab = new GameObject(name, false, rect: true) { placeholder = true };
+                // {"Resources.Load": {"path": "ComponentType"}}: the game's component the prefab carries in the art (a
+                // bullet prefab's BulletItemMediator, which answers CastPool's GetComponent<CastItemMediator>)
+                if (View("Resources.Load")?[path] is JToken carried)
+                    prefab.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType((string)carried)).First(t => t != null));
                 found = type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
             else found = Asset(type, name);
@@ -79,6 +85,9 @@ namespace UnityEngine
             filling.Push(type);
             try
             {
+                // The editor ran Reset() when the art's component was added; the values it set were saved with the art.
+                if (c is MonoBehaviour) Engine.Call(c, "Reset");
+                Carrier(c);
                 foreach (FieldInfo f in Serialized(type))
                 {
                     JToken view = View(type, f);
@@ -86,8 +95,47 @@ namespace UnityEngine
                     else if (deep && f.GetValue(c) == null && IsSceneRef(f.FieldType))
                         f.SetValue(c, Reference(Child(c.gameObject, f.Name), f.FieldType));
                 }
+                if (deep) ChildComponents(c);
             }
             finally { filling.Pop(); }
+        }
+
+        // {"ComponentType.gameObject": {"layer": "Player", "components": {"CapsuleCollider": {"isTrigger": false}}}}: the
+        // object that carries the component in the art: its physics layer and the engine components on it (colliders),
+        // with the values the art gave them.
+        static void Carrier(Component c)
+        {
+            JObject art = null;
+            for (Type t = c.GetType(); t != null && art == null; t = t.BaseType) art = View(t.Name + ".gameObject") as JObject;
+            if (art == null) return;
+            GameObject go = c.gameObject;
+            if (art["layer"] != null) go.layer = LayerMask.NameToLayer((string)art["layer"]);
+            if (!(art["components"] is JObject components)) return;
+            foreach (JProperty made in components.Properties())
+            {
+                Type type = typeof(Object).Assembly.GetType("UnityEngine." + made.Name, true);
+                Component component = go.GetComponent(type);
+                foreach (JProperty value in ((JObject)made.Value).Properties())
+                {
+                    PropertyInfo property = type.GetProperty(value.Name);
+                    property.SetValue(component, value.Value is JArray v
+                        ? new Vector3((float)v[0], (float)v[1], (float)v[2])
+                        : value.Value.ToObject(property.PropertyType));
+                }
+            }
+        }
+
+        // {"ComponentType": {"child": "ChildComponentType", ...}}: the component's own children that carry components
+        // the code looks up (GuideMediator's steps), inactive until the code shows them.
+        static void ChildComponents(Component c)
+        {
+            if (!(View(c.GetType(), null) is JObject children)) return;
+            foreach (JProperty child in children.Properties())
+            {
+                GameObject go = Child(c.gameObject, child.Name);
+                go.SetActive(false);
+                go.AddComponent(c.GetType().Assembly.GetType((string)child.Value, true));
+            }
         }
 
         // Fields Unity serializes: public or [SerializeField], not static/readonly/[NonSerialized], of the game's types.
@@ -126,40 +174,74 @@ namespace UnityEngine
 
         // ---- the views file ----
         // {"ComponentType.field": value}: for a collection of GameObjects/Components, a count of placeholder children
-        // (named field0, field1...) or a list of their names; for a collection of assets (clips, sprites), a list of
-        // names; otherwise a plain value converted to the field's type.
+        // (named field0, field1...) or a list of their names; for one GameObject/Component, a count of its placeholder
+        // children; for a collection of assets (clips, sprites), a list of names; otherwise a plain value converted
+        // to the field's type.
         static JToken View(Type type, FieldInfo f)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+                if (View(f == null ? t.Name : t.Name + "." + f.Name) is JToken value) return value;
+            return null;
+        }
+
+        static JToken View(string key)
         {
             if (views == null)
             {
                 string file = Path.Combine(Application.streamingAssetsPath, "views.json");
                 views = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
             }
-            for (Type t = type; t != null; t = t.BaseType)
-                if (views.TryGetValue(t.Name + "." + f.Name, out JToken value)) return value;
-            return null;
+            return views.TryGetValue(key, out JToken value) ? value : null;
         }
 
         static object FromView(GameObject owner, string field, Type fieldType, JToken view)
         {
             Type element = fieldType.IsArray ? fieldType.GetElementType()
                 : fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>) ? fieldType.GetGenericArguments()[0] : null;
+            if (element == null && IsSceneRef(fieldType) && (view.Type == JTokenType.Integer || view.Type == JTokenType.Array))
+            {
+                // One object whose children the code walks (GetChild): N placeholder children named field0, field1...,
+                // or the children listed (names, or {"name": N, "active": false} as below)
+                GameObject parent = Child(owner, field);
+                if (view.Type == JTokenType.Array)
+                    foreach (JToken entry in view.Children())
+                        if (entry.Type == JTokenType.Object) Placed(parent, typeof(GameObject), entry, field); else Child(parent, (string)entry);
+                else for (int i = 0; i < (int)view; i++) Child(parent, field + i);
+                return Reference(parent, fieldType);
+            }
+            if (element == null && IsSceneRef(fieldType) && view.Type == JTokenType.Object)
+                return Placed(owner, fieldType, view, field);
             if (element == null || !typeof(Object).IsAssignableFrom(element))
                 return typeof(Object).IsAssignableFrom(fieldType) ? Named(owner, fieldType, (string)view) : view.ToObject(fieldType);
 
-            List<string> names = view.Type == JTokenType.Integer
-                ? Enumerable.Range(0, (int)view).Select(i => field + i).ToList()
-                : view.Values<string>().ToList();
-            IList items = fieldType.IsArray ? Array.CreateInstance(element, names.Count) : (IList)Activator.CreateInstance(fieldType);
-            for (int i = 0; i < names.Count; i++)
+            // an element may also be {"name": N, "position": [x, y, z], "active": false}: a child at that local position
+            // (spawn points), hidden until the code shows it
+            List<JToken> entries = view.Type == JTokenType.Integer
+                ? Enumerable.Range(0, (int)view).Select(i => (JToken)(field + i)).ToList()
+                : view.Children().ToList();
+            IList items = fieldType.IsArray ? Array.CreateInstance(element, entries.Count) : (IList)Activator.CreateInstance(fieldType);
+            for (int i = 0; i < entries.Count; i++)
             {
-                object item = Named(owner, element, names[i]);
+                JToken entry = entries[i];
+                object item = entry.Type == JTokenType.Object ? Placed(owner, element, entry, field + i) : Named(owner, element, (string)entry);
                 if (fieldType.IsArray) items[i] = item; else items.Add(item);
             }
             return items;
         }
 
+        // {"name": N, "position": [x, y, z], "active": false}: the named child (the field's name if none) at that local
+        // position, hidden until the code shows it (as the art keeps a panel inactive).
+        static object Placed(GameObject owner, Type type, JToken entry, string defaultName)
+        {
+            object item = Named(owner, type, (string)entry["name"] ?? defaultName);
+            Transform t = (item as GameObject)?.transform ?? ((Component)item).transform;
+            if (entry["position"] is JArray p) t.localPosition = new Vector3((float)p[0], (float)p[1], (float)p[2]);
+            if (entry["active"] != null) t.gameObject.SetActive((bool)entry["active"]);
+            return item;
+        }
+
+        // A path "A/B" places the object under its parent in the art (a button inside the group the code hides).
         static object Named(GameObject owner, Type type, string name)
-            => IsSceneRef(type) ? Reference(Child(owner, name), type) : Asset(type, name);
+            => IsSceneRef(type) ? Reference(name.Split('/').Aggregate(owner, Child), type) : Asset(type, name);
     }
 }

@@ -72,11 +72,16 @@ namespace UnityEngine
 
         internal static bool Overlap(Shape s, Shape o)
         {
+            // Bounding spheres first: shapes that far apart cannot touch (spares the exact tests).
+            if (((s.a + s.b) * 0.5f - (o.a + o.b) * 0.5f).magnitude > s.Reach() + o.Reach()) return false;
             if (s.kind == Kind.Box && o.kind == Kind.Box) return BoxesOverlap(s, o);
             if (s.kind == Kind.Box) { Shape t = s; s = o; o = t; }
             // s is a point or segment core with a radius: its nearest approach to o decides.
             return MinDistanceAlong(o, s.a, s.b) <= s.radius;
         }
+
+        // Radius of a sphere around the shape's middle that holds all of it.
+        float Reach() => kind == Kind.Box ? half.magnitude : (b - a).magnitude * 0.5f + radius;
 
         // Smallest signed distance from o to the points of segment pq (a convex function along the segment).
         static float MinDistanceAlong(Shape o, Vector3 p, Vector3 q)

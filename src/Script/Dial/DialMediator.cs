@@ -182,6 +182,7 @@ public class DialMediator : BaseMediator
         app.cpsSystem.EventRequest("100001", "1");
        
         setBtnState(false);
+        rewardData = new RewardData();
         LotteryConfig lotteryId = Utils.CalcWeightSection(rotateConfigs);
         
         int r = rang[lotteryId.ID - 1];

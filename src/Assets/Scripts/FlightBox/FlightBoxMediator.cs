@@ -91,6 +91,7 @@ public class FlightBoxMediator : BaseMediator, UpdateAble
     private void BoxAction()
     {
         box.gameObject.SetActive(true);
+        flightBox.Invoke("OnActionOver", 10f);
     }
     private void BoxStopAction()
     {

@@ -59,7 +59,7 @@ namespace Skill.Effect
         /// <returns></returns>
         private bool CalcDodge(AttributeComponent targetAttribute, DamageInfo damageInfo)
         {
-            if (Utils.CountRoundRandom(0, 1) <= targetAttribute.dodge.value)
+            if (Utils.CountRoundRandom(0f, 1f) <= targetAttribute.dodge.value)
             {
                 damageInfo.damageType = DamageType.Dodge;
                 return true;
@@ -74,7 +74,7 @@ namespace Skill.Effect
         /// <param name="damageInfo"></param>
         public void CalcCritical(AttributeComponent sourceAttribute, DamageInfo damageInfo)
         {
-            if (sourceAttribute.critical.value > 0 && Utils.CountRoundRandom(0, 1) < sourceAttribute.critical.value)
+            if (sourceAttribute.critical.value > 0 && Utils.CountRoundRandom(0f, 1f) < sourceAttribute.critical.value)
             {
                 damageInfo.value *= sourceAttribute.criticalDamage.value;
                 damageInfo.damageType = DamageType.CRITICAL;
@@ -83,7 +83,7 @@ namespace Skill.Effect
 
         public bool CalcGuard(AttributeComponent sourceAttribute, AttributeComponent targetAttribute, DamageInfo damageInfo)
         {
-            if (targetAttribute.guard.value > 0 && Utils.CountRoundRandom(0, 1) < targetAttribute.guard.value)
+            if (targetAttribute.guard.value > 0 && Utils.CountRoundRandom(0f, 1f) < targetAttribute.guard.value)
             {
                 damageInfo.value *= 0.5f;
                 damageInfo.damageType = DamageType.GAUARD;

@@ -33,6 +33,7 @@ namespace Skill.Effect
             moveAction.isComplete = false;
             float distance = bulletEntity.config.Speed * bulletEntity.config.Time;
             moveAction.duration = attributeComponent.GetSKillRange(weaponComponent.CurrentWeapon.itemInfo.config.WeaponType, distance) / bulletEntity.config.Speed;
+            bulletEntity.lifeTime = moveAction.duration;
 
             bulletEntity.AddAction(moveAction);
 

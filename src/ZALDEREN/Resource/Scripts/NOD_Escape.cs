@@ -32,7 +32,7 @@ public class NOD_Escape : BTActionLeaf
 		Vector3 zero = Vector3.zero;
 		for (int i = 0; i < 20; i++)
 		{
-			zero = Utils.GetRandomPointInRange(Vector3.zero, aiworkingdata.battleData.entityComponent.safeAreaEntity.minRadius - (float)5, aiworkingdata.battleData.entityComponent.safeAreaEntity.radius);
+			zero = Utils.GetRandomPointInRange(aiworkingdata.battleData.entityComponent.safeAreaEntity.GetComponent<MoveComponent>().pos, aiworkingdata.battleData.entityComponent.safeAreaEntity.minRadius - (float)5, aiworkingdata.battleData.entityComponent.safeAreaEntity.radius);
 			NavMesh.CalculatePath(component.pos, zero, -1, component.path);
 			if (component.path.status == NavMeshPathStatus.PathComplete)
 			{

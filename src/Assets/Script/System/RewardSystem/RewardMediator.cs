@@ -124,7 +124,7 @@ public class RewardMediator : BaseMediator
             RewardInfo oldInfo = items.Find(reward => reward.ItemId == itemConfig.ID);
             if (oldInfo == null)
             {
-                items.Add(rinfo);
+                items.Add(new RewardInfo { ItemId = rinfo.ItemId, Level = rinfo.Level, Quality = rinfo.Quality, Count = rinfo.Count });
             }
             else
             {

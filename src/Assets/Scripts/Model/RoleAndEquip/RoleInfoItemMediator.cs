@@ -40,12 +40,12 @@ public class RoleInfoItemMediator : BaseMediator
 
     void OnClick()
     {
+        app.appData.userInfo.selectRoleId = role.roleId;
         if(role.status == 2 )
         {
             new ChangeUseHeroCmd(app).Send(role);
         }
         ad();
-        app.appData.userInfo.selectRoleId = role.roleId;
         app.appData.userInfo.commit();
         app.appData.itemData.ItemChange();
         app.appData.itemData.commit();

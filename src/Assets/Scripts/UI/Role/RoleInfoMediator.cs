@@ -183,7 +183,8 @@ public class RoleInfoMediator : BaseMediator
     {
         lockedShipContent.DetachChildren();
         unlockShipContent.DetachChildren();
-        app.appData.roleData.roles.Sort((a, b) =>
+        List<RoleInfo> roles = new List<RoleInfo>(app.appData.roleData.roles);
+        roles.Sort((a, b) =>
         {
             if (a.status != b.status)
             {
@@ -201,7 +202,7 @@ public class RoleInfoMediator : BaseMediator
 
         });
         //刷新列表
-        for (int i = 0; i < app.appData.roleData.roles.Count; i++)
+        for (int i = 0; i < roles.Count; i++)
         {
             RoleInfoItemMediator item;
             if (i < roleItems.Count)
@@ -214,7 +215,7 @@ public class RoleInfoMediator : BaseMediator
                 roleItems.Add(item);
                 system.AddMediator(item);
             }
-            item.role = app.appData.roleData.roles[i];
+            item.role = roles[i];
             if (item.role.status == 0)
             {
                 item.transform.SetParent(lockedShipContent);

@@ -42,7 +42,7 @@ public class AttributeUtils
         attributeComponent.attackSpeed.skillValue = 0;
         attributeComponent.attackSpeedRate.skillValue = 0;
         attributeComponent.critical.skillValue = 0;
-        attributeComponent.criticalDamage.skillValue = 2;
+        attributeComponent.criticalDamage.skillValue = 200;
         attributeComponent.dodge.skillValue = 0;
         attributeComponent.moveSpeed.skillValue = 0;
         attributeComponent.moveSpeedRate.skillValue = 0;

@@ -104,6 +104,7 @@ public class RefreshRankCmd: MsgCmd, UpdateAble
                     for (int i = 0; i < rankList.Count; i++)
                     {
                         rankList[i].Rank = i + 1;
+                        rankList[i].PreviewReward = 0;
                         var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == app.appData.rankData.RankType && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
                         if (reward != null)
                         {
@@ -170,6 +171,7 @@ public class RefreshRankCmd: MsgCmd, UpdateAble
             for (int i = 0; i < rankList.Count; i++)
             {
                 rankList[i].Rank = i + 1;
+                rankList[i].PreviewReward = 0;
                 var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == app.appData.rankData.RankType && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
                 if (reward != null)
                 {

@@ -51,6 +51,7 @@ public class ResetRankDataCmd: MsgCmd
                     if (info.AIConfigID != 0)
                     {
                         var aiconfig = Utils.GetItemByWeight(aiConfigs);
+                        info.AIConfigID = aiconfig.ID;
                         info.config = aiconfig;
                         var danbottom = app.appData.userInfo.Dan - 2 <= 0 ? 1 : app.appData.userInfo.Dan - 2;
                         info.Dan = Utils.CountRoundRandom(danbottom, app.appData.userInfo.Dan + 2);
@@ -82,6 +83,7 @@ public class ResetRankDataCmd: MsgCmd
                 for (int i = 0; i < rankList.Count; i++)
                 {
                     rankList[i].Rank = i + 1;
+                    rankList[i].PreviewReward = 0;
                     var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == app.appData.rankData.RankType && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
                     if (reward != null)
                     {

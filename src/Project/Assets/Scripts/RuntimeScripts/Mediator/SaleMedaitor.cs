@@ -129,8 +129,7 @@ void RefreshByOption()
     private void getInfoList ()
     {
         equipInfos = app.appData.itemData.items.FindAll ((item) => (int) item.config.EquipType >= 1 && (int) item.config.EquipType < 10 && !item.state);
-        equipInfos.Sort ((a, b) => b.quality - a.quality);
-        equipInfos.Sort ((a, b) => b.level - a.level);
+        equipInfos.Sort ((a, b) => b.level != a.level ? b.level - a.level : b.quality - a.quality);
     }
 
     public void refreshShowContent ()

@@ -476,7 +476,7 @@ public class LevelRewardItemMediator : BaseMediator
                                 app.configData.itemConfig.TryGetValue(levelRewardInfo.config.LevelReward[j], out itemConfig);
                                 if (itemConfig != null && itemConfig.Type == ItemType.Chest)
                                 {
-                                    for (var k = 0; k < levelRewardInfo.config.LevelRewardNums.Count; k++)
+                                    for (var k = 0; k < levelRewardInfo.config.LevelRewardNums[j]; k++)
                                     {
                                         var chestConfig = app.configData.itemConfig[levelRewardInfo.config.LevelReward[j]];
                                         for (int l = 0; l < chestConfig.Param.Count; l++)

@@ -270,6 +270,7 @@ public class MergeEffectMediator : BaseMediator
         transform.localPosition = targetSlot.transform.localPosition - Vector3.up * 0f + Vector3.left * 2;
         mergeNode.SetActive(true);
         mergeAnim.Play();
+        Invoke("OnAnimationComplete", 0.15f);
     }
 
     public void OnAnimationComplete()
@@ -279,6 +280,7 @@ public class MergeEffectMediator : BaseMediator
         result.sprite = app.assetSystem.LoadItemIconAsset(targetSlot.slotInfo.propItemInfo.config.Icon);
         mergeDragon.AddDBEventListener(DragonBones.EventObject.FRAME_EVENT, OnAnimationEventHandler);
         mergeDragon.animation.GotoAndPlayByTime("shang",0,1);
+        Invoke("OnShangEnd", 1f);
         mergeDragonNode.SetActive(true);
         if(levelUp && !app.appData.mergeData.isInNewWeaponShow)
         {
@@ -295,6 +297,11 @@ public class MergeEffectMediator : BaseMediator
             app.appData.mergeData.commit();
 
         }
+    }
+
+    void OnShangEnd()
+    {
+        OnAnimationEventHandler(DragonBones.EventObject.FRAME_EVENT, new DragonBones.EventObject { name = "end" });
     }
 
     void OnAnimationEventHandler(string type, DragonBones.EventObject obj)

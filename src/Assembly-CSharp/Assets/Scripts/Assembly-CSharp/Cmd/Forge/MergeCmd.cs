@@ -254,6 +254,7 @@ public class DelWeaponCmd : MsgCmd
         slotInfo.commit();
         
         app.localStorageSystem.SetString("merge_info", JsonConvert.SerializeObject(app.appData.mergeData));
+        new SaveUserInfoCmd(app).Send();
         promise.Resolve(null);
         return promise;
     }

@@ -102,6 +102,7 @@ public class IAPProductCmd : MsgCmd
                         partInfo.Quality = 0;
                         list.Add(partInfo);
                     app.appData.iapData.IAP_Product2_Reward_Count = index;
+                    new SaveIapCmd(app).Send();
                     new SaveItemInfoCmd(app).Send();
                     new SaveUserInfoCmd(app).Send();
                 }
@@ -122,6 +123,7 @@ public class IAPProductCmd : MsgCmd
             case "product_4":
                 {
                     app.appData.iapData.IAP_Ad_Wipe_Time = System.DateTime.Now.Ticks;
+                    new SaveIapCmd(app).Send();
                     new SaveUserInfoCmd(app).Send();
                     app.adSystem.HideBanner();
                     //刷新界面显示

@@ -43,10 +43,11 @@ public class IAPRewardCmd : MsgCmd
             else
             {
                 itemInfo.count += 3;
-                app.appData.itemData.AddItem(itemInfo);
+                app.appData.itemData.ItemChange();
             };
             app.appData.itemData.commit();
             app.appData.iapData.IAP_Product2_Reward_Count++;
+            new SaveIapCmd(app).Send();
             new SaveItemInfoCmd(app).Send();
             new SaveUserInfoCmd(app).Send();
         }

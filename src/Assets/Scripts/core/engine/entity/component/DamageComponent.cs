@@ -419,8 +419,8 @@ public class DamageComponent : IData, IComp
 
         //掉落物品产生的位置点
         Vector3 point = new Vector3(0, 0, 1);
-        point = Quaternion.AngleAxis(360 * Utils.CountRoundRandom(0, 1), Vector3.up) * point; 
-        point = point * (-3 + Utils.CountRoundRandom(0, 1) * 4);
+        point = Quaternion.AngleAxis(360 * Utils.CountRoundRandom(0f, 1f), Vector3.up) * point; 
+        point = point * (-3 + Utils.CountRoundRandom(0f, 1f) * 4);
         battleData.entityComponent.AddItem(source, item,target.GetComponent<MoveComponent>().pos + point);
         battleData.entityComponent.commit();
         source.drops.Add(item);

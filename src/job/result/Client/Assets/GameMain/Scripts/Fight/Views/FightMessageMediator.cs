@@ -31,6 +31,7 @@ public class FightMessageMediator : BaseMediator
     private void ShowMessage(object[] obj)
     {
         SetShowText();
+        InitMessageTween();
         messageTween.Play();
     }
 

@@ -24,6 +24,12 @@ public class HeroMoveAction : InterruptDurationUpdateAction
 
     public override void execute()
     {
+        if (!isStart)
+        {
+            isStart = true;
+            target.GetComponent<RoleStatusComponent>().isHited++;
+        }
+
         if (speed == 0)
         {
             speed = distance / duration;
