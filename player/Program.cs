@@ -1,8 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -11,6 +13,12 @@ using UnityEngine.UI;
 // the Startup scene with its GameApp, runs the first second of frames, then turns typed lines into the player's input.
 public static class Player
 {
+    static GameApp app;
+
+    // The start keeps its frames to the real clock, as a device does (the game's own timers read DateTime.Now);
+    // the tests run them as fast as they can.
+    static bool realTime;
+
     // Starts the game as the Unity player does: a fresh engine, the load-time methods, the Startup scene's GameApp.
     public static GameApp Start()
     {
@@ -22,7 +30,7 @@ public static class Player
             method.Invoke(null, null);
         }
         Engine.Step();
-        GameApp app = GameObject.Find("GameApp").GetComponent<GameApp>();
+        app = GameObject.Find("GameApp").GetComponent<GameApp>();
         Engine.Step();
         return app;
     }
@@ -53,12 +61,28 @@ public static class Player
                 break;
             case "type": Deliver(arg, output, go => Type(go, string.Join(" ", words.Skip(2)))); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Step(); break;
-            case "wait": Engine.Run(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); break;
+            case "wait": Wait(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); break;
             case "show": Show(output); break;
             case "quit": return false;
             default: output.WriteLine("unknown input: " + line); break;
         }
         return !Application.quitRequested;
+    }
+
+    static void Wait(float seconds)
+    {
+        if (!realTime)
+        {
+            Engine.Run(seconds);
+            return;
+        }
+        var clock = Stopwatch.StartNew();
+        int frames = Math.Max(1, (int)Math.Ceiling(seconds / Engine.FrameTime));
+        for (int frame = 1; frame <= frames; frame++)
+        {
+            Engine.Step();
+            Thread.Sleep(Math.Max(0, (int)(frame * Engine.FrameTime * 1000 - clock.ElapsedMilliseconds)));
+        }
     }
 
     // Typing into an active InputField (redeem codes).
@@ -78,7 +102,8 @@ public static class Player
         Engine.Step();
     }
 
-    // The active objects' Text contents (name: text) and the open panels (the outermost active mediators).
+    // The active objects' Text contents (name: text), the open panels (the outermost active mediators) and, in a battle,
+    // where the player stands.
     static void Show(TextWriter output)
     {
         GameObject[] active = Engine.SceneObjects().Where(go => go.activeInHierarchy).ToArray();
@@ -87,6 +112,8 @@ public static class Player
                 if (text.enabled && !string.IsNullOrEmpty(text.text)) output.WriteLine(go.name + ": " + text.text);
         var panels = active.SelectMany(go => go.GetComponents<BaseMediator>()).Where(m => !HasMediatorAbove(m.transform.parent));
         output.WriteLine("open: " + string.Join(", ", panels.Select(m => m.GetType().Name)));
+        if (app.Stage?.stageData is BattleData battle && battle.playerInfo != null)
+            output.WriteLine("player at " + battle.playerInfo.GetComponent<MoveComponent>().pos);
     }
 
     static bool HasMediatorAbove(Transform t)
@@ -98,8 +125,9 @@ public static class Player
 
     public static void Main(string[] args)
     {
+        realTime = true;
         Start();
-        Engine.Run(1f);
+        Wait(1f);
         string line;
         while ((line = Console.ReadLine()) != null && Execute(line, Console.Out)) { }
     }

@@ -89,7 +89,12 @@ namespace UnityEngine.EventSystems
         {
             GameObject target = Handler<T>(go);
             if (target == null) return null;
-            foreach (T handler in Handlers<T>(target)) call(handler, data);
+            // Like Unity's event execution, an exception in a handler is logged and the input goes on.
+            foreach (T handler in Handlers<T>(target))
+            {
+                try { call(handler, data); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             return target;
         }
 

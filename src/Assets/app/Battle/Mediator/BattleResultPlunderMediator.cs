@@ -229,6 +229,8 @@ public class BattleResultPlunderMediator : BaseMediator
         app.appData.userInfo.commit();
         app.appData.itemData.ItemChange();
         app.appData.itemData.commit();
+        new SaveUserInfoCmd(app).Send();
+        new SaveItemInfoCmd(app).Send();
         close();
 
     }
