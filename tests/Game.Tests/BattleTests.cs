@@ -6,17 +6,13 @@ using Xunit;
 // lobby's Start (or the first start's guide battle) as `player` starts it.
 public class BattleTests
 {
-    // A save past the guide, Start, the weapon trial's first weapon (the hero trial's chance is set aside), and the
-    // frames until the fight begins. The enemies stand (the GM's "AI off"), so a rule is seen without their moves.
+    // A save past the guide and the lobby's battle. The enemies stand (the GM's "AI off"), so a rule is seen without
+    // their moves.
     static BattleData LobbyBattle(out GameApp app)
     {
         app = GameRun.StartPastGuide();
-        app.configData.gameConfig[65].Value = 0;
-        GameRun.Input("click startGame");
-        GameRun.Input("click skillBtns0");
-        BattleData battle = UntilBattle(app);
+        BattleData battle = GameRun.LobbyBattle(app);
         foreach (BattleEntity enemy in battle.entityComponent.players.Where(e => e != battle.playerInfo)) enemy.behaviorTree = null;
-        for (int i = 0; i < 200 && battle.state != GameState.Fight; i++) Engine.Step();
         return battle;
     }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -7,22 +6,6 @@ using Xunit;
 // F3 combat: skills and effects, damage, buffs, kills, loot and the battle HUD, in the guide battle of a fresh save.
 public class CombatTests
 {
-    // The battle's pools are static and a stage's DoStop empties them; a battle an earlier test left running was never
-    // stopped (a start resets the engine, not the game's statics), so its pools are emptied as its DoStop would.
-    public CombatTests()
-    {
-        CastPool.Destroy();
-        DamageTextPool.Destroy();
-        DropItemPool.Destroy();
-        DropTextItemPool.Destroy();
-        HpPool.Destroy();
-        HpTextPool.Destroy();
-        BoxHpPool.Destroy();
-        ChargeBarPool.Destroy();
-        FxPool.Destroy();
-        BoxPool.Destroy();
-    }
-
     // The guide battle with its first steps done as a new player does them (the skill slot lets the world run on);
     // the enemies' AI is stopped where they stand, so only the test's fighters act.
     static BattleData Battle(out GameApp app)
@@ -81,7 +64,7 @@ public class CombatTests
     static SkillInfo Skill(BattleEntity entity, WeaponType type)
         => entity.GetComponent<WeaponComponent>().weaponInfos.First(w => w.itemInfo.config.WeaponType == type).currentSkill;
 
-    // What one hit of an attack skill takes: the effect's share of the attack, raised by damageAdd/damageReduce.
+    // What one hit of an attack skill takes: the effect's share of the attacker's attack at the skill's level.
     static float Damage(GameApp app, BattleEntity source, SkillInfo skill, string effect)
     {
         EffectConfig config = app.configData.effectConfigs[effect];
@@ -121,6 +104,9 @@ public class CombatTests
 
         Assert.Equal(hp - damage, Hp(enemy), 1);
         Assert.Contains("Damage: " + (int)-damage, GameRun.Input("show"));
+        MiniMapItemMediator dot = Engine.SceneObjects().SelectMany(go => go.GetComponents<MiniMapItemMediator>()).Single(m => m.Entity == enemy);
+        Assert.True(dot.gameObject.activeSelf);
+        Assert.Equal(5 * Engine.SceneObjects().SelectMany(go => go.GetComponents<MiniMapMediator>()).Single().scaleY, dot.GetComponent<RectTransform>().anchoredPosition.y, 2);
 
         enemy.GetComponent<CurrentAttributeComponent>().hp = 1;
         Engine.Run(player.GetComponent<WeaponComponent>().CurrentWeapon.MaxCd);
@@ -135,6 +121,7 @@ public class CombatTests
         Assert.Contains("Message: 你<color=#F86959>击败了</color>" + enemy.nick, shown);
         Assert.Contains(loot.config.Name, shown);
         Assert.Contains(loot, player.drops);
+        Assert.False(dot.gameObject.activeSelf);
         Transform drop = Engine.SceneObjects().Single(go => go.activeInHierarchy && go.GetComponents<DropItemMediator>().Length > 0).transform;
         Vector3 killer = player.GetComponent<MoveComponent>().pos;
         Assert.True(Vector3.Distance(drop.position, killer) > 4);
@@ -337,7 +324,8 @@ public class CombatTests
         BattleData battle = Battle(out GameApp app);
         WeaponInfo gun = battle.playerInfo.GetComponent<WeaponComponent>().CurrentWeapon;
         ProjectileConfig projectile = gun.currentSkill.GetProjectileConfigById(app.configData.effectConfigs[gun.currentSkill.skillConfig.Effects[0][0]].Projectile);
-        float life = projectile.Speed * projectile.Time / projectile.Speed;
+        float range = projectile.Speed * projectile.Time;
+        float life = range / projectile.Speed;
 
         GameRun.Input("down BtnAttack");
         GameRun.Input("up BtnAttack");
@@ -351,7 +339,7 @@ public class CombatTests
         Assert.DoesNotContain(bullet, battle.bulletComponent.bullets);
     }
 
-    // The knife's front sector (range and angle of its search rule) finds the enemies in it, not those behind or too far.
+    // The knife's front sector (range and angle of its search rule) hits the enemies in it, not those beside it or too far.
     [Fact]
     public void AMeleeSwingHitsInsideItsSectorOnly()
     {

@@ -15,8 +15,20 @@ public static class GameRun
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     }
 
+    // A start is a new run of the program. The game's battle pools are static and a battle stage's DoStop empties them;
+    // a battle an earlier start left running was never stopped, so its pools are emptied as its DoStop would.
     public static GameApp Start(float seconds = 3f)
     {
+        CastPool.Destroy();
+        DamageTextPool.Destroy();
+        DropItemPool.Destroy();
+        DropTextItemPool.Destroy();
+        HpPool.Destroy();
+        HpTextPool.Destroy();
+        BoxHpPool.Destroy();
+        ChargeBarPool.Destroy();
+        FxPool.Destroy();
+        BoxPool.Destroy();
         GameApp app = Player.Start();
         Engine.Run(seconds);
         return app;
@@ -29,6 +41,20 @@ public static class GameRun
         Start();
         EditSave("Guide", guide => { guide["guideIndex"] = 20; guide["closeIndex"] = 20; });
         return Start();
+    }
+
+    // From the lobby: Start, the weapon trial's first weapon (the hero trial's chance set aside), and the frames
+    // until the fight begins.
+    public static BattleData LobbyBattle(GameApp app)
+    {
+        app.configData.gameConfig[65].Value = 0;
+        Input("click startGame");
+        Input("click skillBtns0");
+        for (int i = 0; i < 300 && !(app.Stage is BattleStage && ((BattleData)app.Stage.stageData).state == GameState.Fight); i++)
+        {
+            Engine.Step();
+        }
+        return (BattleData)app.Stage.stageData;
     }
 
     public static void EditSave(string key, Action<JObject> edit)

@@ -9,8 +9,7 @@ using Xunit;
 // the guide battle's way into the lobby. Battles end as the game ends them: the last enemy down, or the player's death.
 public class ResultTests
 {
-    // A save past the guide (with the given save edit), Start, the weapon trial's first weapon, and the frames until the
-    // fight begins.
+    // A save past the guide (with the given save edit) and the lobby's battle.
     static BattleData LobbyBattle(out GameApp app, string key = null, Action<JObject> edit = null)
     {
         app = GameRun.StartPastGuide();
@@ -19,11 +18,7 @@ public class ResultTests
             GameRun.EditSave(key, edit);
             app = GameRun.Start();
         }
-        app.configData.gameConfig[65].Value = 0;
-        GameRun.Input("click startGame");
-        GameRun.Input("click skillBtns0");
-        Engine.Run(5f);
-        return (BattleData)app.Stage.stageData;
+        return GameRun.LobbyBattle(app);
     }
 
     static BattleEntity[] Enemies(BattleData battle) =>
