@@ -1,18 +1,12 @@
-// BuglyAgent replacement: Bugly is a crash-report service and is not rebuilt; the calls keep their settings
-// and report nothing.
+// BuglyAgent replacement: Bugly is a crash-report service and is not rebuilt; its calls do nothing and
+// nothing is reported.
 public static class BuglyAgent
 {
-    public static bool DebugMode { get; private set; }
-
-    public static string AppId { get; private set; }
-
     public static void ConfigDebugMode(bool enable)
     {
-        DebugMode = enable;
     }
 
     public static void InitWithAppId(string appId)
     {
-        AppId = appId;
     }
 }

@@ -9,7 +9,6 @@ namespace DG.Tweening
     {
         private static readonly List<Tween> tweens = new List<Tween>();
         private static bool hooked;
-        private static int lastFrame;   // Time.frameCount when last seen; a smaller one means Engine.Reset made a fresh world
 
         /// <summary>Tweens a float from getter()'s value (read at the first step) to endValue over duration seconds.</summary>
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
@@ -30,13 +29,11 @@ namespace DG.Tweening
                 hooked = true;
                 Engine.AddFrameHook(Update);
             }
-            DropOldWorld();
             tweens.Add(t);
         }
 
         private static void Update()
         {
-            DropOldWorld();
             float dt = Time.deltaTime;
             // a tween made by a callback during this step is first stepped at the next frame
             foreach (Tween t in tweens.ToArray())
@@ -46,14 +43,10 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.active);
         }
 
-        // the tweens of a world that Engine.Reset has dropped go with it
-        private static void DropOldWorld()
+        // the tweens of a world that Engine.Reset drops go with it
+        internal static void Reset()
         {
-            if (Time.frameCount < lastFrame)
-            {
-                tweens.Clear();
-            }
-            lastFrame = Time.frameCount;
+            tweens.Clear();
         }
     }
 }

@@ -5,19 +5,17 @@ namespace DragonBones
     public class Animation
     {
         /// <summary>The length of one play of any animation (the clips are in the missing art).</summary>
-        public const float PLAY_SECONDS = 1f;
+        private const float PLAY_SECONDS = 1f;
 
         private readonly UnityArmatureComponent owner;
+        private string lastAnimationName;
+        private bool isPlaying;
         private float remaining;    // seconds left of a finite play; < 0 while looping
 
         internal Animation(UnityArmatureComponent owner)
         {
             this.owner = owner;
         }
-
-        public string lastAnimationName { get; private set; }
-
-        public bool isPlaying { get; private set; }
 
         /// <summary>Plays animationName playTimes times (0 or -1: loops).</summary>
         public void Play(string animationName, int playTimes = -1)

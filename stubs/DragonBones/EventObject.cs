@@ -8,7 +8,6 @@ namespace DragonBones
         public const string COMPLETE = "complete";       // a finite play ended
         public const string FRAME_EVENT = "frameEvent";  // a frame event of the art's timeline (no art here: never sent)
 
-        public string type;
         public string name;        // the animation's name (frame events: the event's name)
     }
 }

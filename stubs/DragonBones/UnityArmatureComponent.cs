@@ -8,32 +8,14 @@ namespace DragonBones
 {
     public class UnityArmatureComponent : MonoBehaviour
     {
-        private Animation _animation;
-        private Dictionary<string, ListenerDelegate<EventObject>> _listeners;
+        private readonly Dictionary<string, ListenerDelegate<EventObject>> listeners = new Dictionary<string, ListenerDelegate<EventObject>>();
 
-        public Animation animation
+        public UnityArmatureComponent()
         {
-            get
-            {
-                if (_animation == null)
-                {
-                    _animation = new Animation(this);
-                }
-                return _animation;
-            }
+            animation = new Animation(this);
         }
 
-        private Dictionary<string, ListenerDelegate<EventObject>> listeners
-        {
-            get
-            {
-                if (_listeners == null)
-                {
-                    _listeners = new Dictionary<string, ListenerDelegate<EventObject>>();
-                }
-                return _listeners;
-            }
-        }
+        public Animation animation { get; }
 
         /// <summary>Adds a listener for events of this type (a listener already added is not added twice).</summary>
         public void AddDBEventListener(string type, ListenerDelegate<EventObject> listener)
@@ -71,7 +53,7 @@ namespace DragonBones
         {
             if (listeners.TryGetValue(type, out ListenerDelegate<EventObject> current) && current != null)
             {
-                current(type, new EventObject { type = type, name = name });
+                current(type, new EventObject { name = name });
             }
         }
 

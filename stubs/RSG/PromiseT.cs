@@ -16,6 +16,9 @@ namespace RSG
         private List<Action<T>> resolveHandlers = new List<Action<T>>();
         private List<Action<Exception>> rejectHandlers = new List<Action<Exception>>();
 
+        // "resolved" or "rejected" once settled, null while pending
+        internal string Settled => state == State.Pending ? null : state.ToString().ToLower();
+
         /// <summary>A promise that resolves with every value, in the order of the list, once all have resolved;
         /// it rejects with the first rejection. An empty list resolves at once.</summary>
         public static IPromise<IEnumerable<T>> All(IEnumerable<IPromise<T>> promises)
@@ -56,9 +59,9 @@ namespace RSG
 
         public void Resolve(T value)
         {
-            if (state != State.Pending)
+            if (Settled != null)
             {
-                throw new InvalidOperationException("Attempt to resolve a promise that is already " + state.ToString().ToLower());
+                throw new InvalidOperationException("Attempt to resolve a promise that is already " + Settled);
             }
             state = State.Resolved;
             this.value = value;
@@ -73,9 +76,9 @@ namespace RSG
 
         public void Reject(Exception ex)
         {
-            if (state != State.Pending)
+            if (Settled != null)
             {
-                throw new InvalidOperationException("Attempt to reject a promise that is already " + state.ToString().ToLower());
+                throw new InvalidOperationException("Attempt to reject a promise that is already " + Settled);
             }
             state = State.Rejected;
             error = ex;

@@ -12,7 +12,5 @@ namespace UnityEngine.Audio
             parameters[name] = value;
             return true;
         }
-
-        public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
     }
 }

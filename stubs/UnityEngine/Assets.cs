@@ -9,10 +9,9 @@ namespace UnityEngine
 
         // A blank sprite has the default UI size (a new RectTransform's 100 x 100).
         public Rect rect { get; private set; } = new Rect(0, 0, 100, 100);
-        public Texture2D texture { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-            => new Sprite { texture = texture, rect = rect, name = texture.name };
+            => new Sprite { rect = rect, name = texture.name };
     }
 
     // A texture keeps its size; LoadImage reads it from PNG or JPEG bytes (the pixels are not decoded).

@@ -7,9 +7,20 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        [ThreadStatic] internal static GameObject constructingOwner;
+        [ThreadStatic] static GameObject constructingOwner;
 
         public Component() { gameObject = constructingOwner; }
+
+        // A component of that type made for owner: its constructor already sees its gameObject (as in Unity).
+        internal static Component Create(Type type, GameObject owner)
+        {
+            Component c;
+            constructingOwner = owner;
+            try { c = (Component)Activator.CreateInstance(type, true); }
+            finally { constructingOwner = null; }
+            c.gameObject = owner;   // also when its field initializers made objects of their own first
+            return c;
+        }
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;

@@ -47,11 +47,7 @@ namespace UnityEngine
 
             foreach (Component c in source.components.Skip(1).Where(c => !c.destroyed))
             {
-                Component.constructingOwner = copy;
-                Component made;
-                try { made = (Component)Activator.CreateInstance(c.GetType(), true); }
-                finally { Component.constructingOwner = null; }
-                made.gameObject = copy;
+                Component made = Component.Create(c.GetType(), copy);
                 copy.components.Add(made);
                 map[c] = made;
             }

@@ -28,7 +28,7 @@ namespace UnityEngine
 
         // ---- stand-in API for the player and tests ----
 
-        // A fresh world: every object, coroutine and timer is dropped without messages; time restarts at 0.
+        // A fresh world: every object, coroutine, timer and tween is dropped without messages; time restarts at 0.
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
@@ -38,6 +38,7 @@ namespace UnityEngine
             Application.Reset();
             Placeholders.Reset();
             SceneManagement.SceneManager.Reset();
+            DG.Tweening.DOTween.Reset();
         }
 
         // One frame of FrameTime seconds.

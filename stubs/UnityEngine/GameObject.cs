@@ -20,9 +20,7 @@ namespace UnityEngine
         {
             this.name = name;
             this.inScene = inScene;
-            Component.constructingOwner = this;
-            components.Add(rect ? new RectTransform() : new Transform());
-            Component.constructingOwner = null;
+            components.Add(Component.Create(rect ? typeof(RectTransform) : typeof(Transform), this));
             if (inScene) Engine.Register(this);
         }
 
@@ -51,11 +49,7 @@ namespace UnityEngine
             if (type == typeof(Transform)) return transform;
             if (type == typeof(RectTransform)) return transform.MakeRect();
             if (type.IsAbstract) type = Placeholders.Concrete(type);
-            Component.constructingOwner = this;
-            Component c;
-            try { c = (Component)Activator.CreateInstance(type, true); }
-            finally { Component.constructingOwner = null; }
-            c.gameObject = this;
+            Component c = Component.Create(type, this);
             components.Add(c);
             Placeholders.Defaults(c);
             if (placeholder) Placeholders.Fill(c);

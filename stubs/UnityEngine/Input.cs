@@ -1,4 +1,4 @@
-// Unity stand-in: Input (keys and touches). Keys are pressed by the stand-in Input.PressKey: held for the next
+// Unity stand-in: Input (keys; no touches). Keys are pressed by the stand-in Input.PressKey: held for the next
 // frame (GetKeyDown that frame), released on the frame after (GetKeyUp).
 using System.Collections.Generic;
 
@@ -9,27 +9,22 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static int pendingTouches;
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static int touchCount { get; private set; }
+        // No screen touches reach the stand-in: input is delivered to objects through the EventSystem.
+        public static int touchCount => 0;
 
         // Stand-in: the player's "key KEY".
         public static void PressKey(KeyCode key) => pending.Add(key);
-
-        // Stand-in for the pointer delivery (EventSystem): a touch seen by the next frame.
-        internal static void Touch() => pendingTouches++;
 
         internal static void BeginFrame()
         {
             up.Clear(); up.UnionWith(down);
             down.Clear(); down.UnionWith(pending);
             pending.Clear();
-            touchCount = pendingTouches;
-            pendingTouches = 0;
         }
 
-        internal static void Reset() { pending.Clear(); down.Clear(); up.Clear(); pendingTouches = 0; touchCount = 0; }
+        internal static void Reset() { pending.Clear(); down.Clear(); up.Clear(); }
     }
 }

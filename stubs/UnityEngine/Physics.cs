@@ -115,16 +115,9 @@ namespace UnityEngine
         public Transform transform => collider != null ? collider.transform : null;
     }
 
+    // The game only keeps a field of this type.
     public struct Ray
     {
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction.normalized;
-        }
-
-        public Vector3 origin { get; }
-        public Vector3 direction { get; }
     }
 
     // Layers by name. Unity's built-in layers plus the game's own (derived from its NameToLayer calls).

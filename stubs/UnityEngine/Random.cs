@@ -3,7 +3,10 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random generator = new System.Random();
+        static System.Random generator = new System.Random();
+
+        // A fixed sequence from here on (the tests start each run of the game from one seed).
+        public static void InitState(int seed) => generator = new System.Random(seed);
 
         public static int Range(int minInclusive, int maxExclusive)
         {

@@ -71,9 +71,7 @@ namespace UnityEngine
         internal RectTransform MakeRect()
         {
             if (this is RectTransform r) return r;
-            Component.constructingOwner = gameObject;
-            var rect = new RectTransform();
-            Component.constructingOwner = null;
+            var rect = (RectTransform)Component.Create(typeof(RectTransform), gameObject);
             rect.localPosition = localPosition; rect.localRotation = localRotation; rect.localScale = localScale;
             rect.parentTransform = parentTransform;
             if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(this)] = rect;

@@ -6,17 +6,13 @@ using Xunit;
 // F7 enemy AI: the behaviour trees of the lobby battle's enemies, the tree library's rules and the conditions.
 public class AITests
 {
-    // A lobby battle as `player` starts it: Start, close the hero trial if it is offered, go empty-handed.
+    // A lobby battle as `player` starts it.
     static BattleData LobbyBattle()
     {
         GameApp app = GameRun.StartPastGuide();
-        GameRun.Input("click startGame");
-        if (GameRun.Input("show").Contains("RoleTrialMediator")) GameRun.Input("click BtnClose");
-        GameRun.Input("click NoSkillBtn");
-        for (int i = 0; i < 20 && !(app.Stage is BattleStage && ((BattleData)app.Stage.stageData).state == GameState.Fight); i++)
-            Engine.Run(0.5f);
+        BattleData battle = GameRun.LobbyBattle(app);
         Assert.IsType<BattleStage>(app.Stage);
-        return (BattleData)app.Stage.stageData;
+        return battle;
     }
 
     static List<BattleEntity> Enemies(BattleData battle) => battle.entityComponent.players.Where(p => p.aIConfig != null).ToList();
@@ -176,6 +172,24 @@ public class AITests
         return wd;
     }
 
+    // The fighter's slots emptied but for its knife.
+    static void KnifeOnly(WeaponComponent weapons)
+    {
+        weapons.slots[0].weaponInfo = null;
+        weapons.slots[2].weaponInfo = null;
+        weapons.slots[4].weaponInfo = null;
+        weapons.ChangeWeapon();
+    }
+
+    // Every fighter that far from the centre on x, every box that far on z.
+    static void Scatter(BattleData battle, Vector3 centre, float distance)
+    {
+        foreach (BattleEntity p in battle.entityComponent.players)
+            p.GetComponent<MoveComponent>().pos = centre + new Vector3(distance, 0f, 0f);
+        foreach (BoxEntity b in battle.entityComponent.boxes)
+            b.GetComponent<MoveComponent>().pos = centre + new Vector3(0f, 0f, distance);
+    }
+
     [Fact]
     public void StateConditionsFollowTheBattleAndTheWorkingData()
     {
@@ -224,10 +238,7 @@ public class AITests
         BattleData battle = LobbyBattle();
         AIEntityWorkingData wd = StoppedEnemy(battle);
         WeaponComponent weapons = wd.player.GetComponent<WeaponComponent>();
-        weapons.slots[0].weaponInfo = null;
-        weapons.slots[2].weaponInfo = null;
-        weapons.slots[4].weaponInfo = null;
-        weapons.ChangeWeapon();
+        KnifeOnly(weapons);
         CurrentAttributeComponent current = wd.player.GetComponent<CurrentAttributeComponent>();
         current.hp = 1f + wd.player.GetComponent<AttributeComponent>().maxHpValue / 2;
         WeaponInfo gun = weapons.GetWeaponByType(WeaponType.Pistol);
@@ -286,10 +297,7 @@ public class AITests
         Vector3 centre = safeArea.GetComponent<MoveComponent>().pos;
         BattleEntity other = battle.entityComponent.players.First(p => p != wd.player);
         BoxEntity box = battle.entityComponent.boxes.First(b => b.GetComponent<CurrentAttributeComponent>().IsAlive);
-        foreach (BattleEntity p in battle.entityComponent.players)
-            p.GetComponent<MoveComponent>().pos = centre + new Vector3(100f, 0f, 0f);
-        foreach (BoxEntity b in battle.entityComponent.boxes)
-            b.GetComponent<MoveComponent>().pos = centre + new Vector3(0f, 0f, 100f);
+        Scatter(battle, centre, 100f);
         wd.player.GetComponent<MoveComponent>().pos = centre;
 
         // distance, safe radius: in escape range (8), pistol range (12), grenade range (10), roll range (6)
@@ -342,15 +350,9 @@ public class AITests
         AIEntityWorkingData wd = StoppedEnemy(battle);
         BattleEntity enemy = wd.player;
         WeaponComponent weapons = enemy.GetComponent<WeaponComponent>();
-        weapons.slots[0].weaponInfo = null;
-        weapons.slots[2].weaponInfo = null;
-        weapons.slots[4].weaponInfo = null;
-        weapons.ChangeWeapon();
+        KnifeOnly(weapons);
         Vector3 centre = battle.entityComponent.safeAreaEntity.GetComponent<MoveComponent>().pos;
-        foreach (BattleEntity p in battle.entityComponent.players)
-            p.GetComponent<MoveComponent>().pos = centre + new Vector3(30f, 0f, 0f);
-        foreach (BoxEntity b in battle.entityComponent.boxes)
-            b.GetComponent<MoveComponent>().pos = centre + new Vector3(0f, 0f, 30f);
+        Scatter(battle, centre, 30f);
         BoxEntity box = battle.entityComponent.boxes.First(b => b.GetComponent<CurrentAttributeComponent>().IsAlive);
         enemy.GetComponent<MoveComponent>().pos = centre;
         box.GetComponent<MoveComponent>().pos = centre + new Vector3(6f, 0f, 0f);

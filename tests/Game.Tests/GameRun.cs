@@ -15,7 +15,8 @@ public static class GameRun
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     }
 
-    // A start is a new run of the program. The game's battle pools are static and a battle stage's DoStop empties them;
+    // A start is a new run of the program, its chances drawn from one seed so a test sees the same run each time.
+    // The game's battle pools are static and a battle stage's DoStop empties them;
     // a battle an earlier start left running was never stopped, so its pools are emptied as its DoStop would.
     public static GameApp Start(float seconds = 3f)
     {
@@ -29,6 +30,7 @@ public static class GameRun
         ChargeBarPool.Destroy();
         FxPool.Destroy();
         BoxPool.Destroy();
+        UnityEngine.Random.InitState(1);
         GameApp app = Player.Start();
         Engine.Run(seconds);
         return app;

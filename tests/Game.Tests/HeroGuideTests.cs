@@ -218,6 +218,44 @@ public class HeroGuideTests
         Assert.Equal("Step2", ActiveSteps());
     }
 
+    // A killing blow from the player, as a skill deals it.
+    static void Kill(BattleData battle, BattleEntity target)
+    {
+        battle.damageComponent.AddDamage(new DamageInfo { source = battle.playerInfo, target = target, value = -1000000, damageType = DamageType.DAMAGE,
+            skill = battle.playerInfo.GetComponent<WeaponComponent>().CurrentWeapon.currentSkill });
+        battle.damageComponent.ShowDamage();
+        Engine.Step();
+    }
+
+    // Step 3 shows on the weapon choice a kill brings and closes on the choice; after the result the lobby goes on at step 4.
+    [Fact]
+    public void TheGuideBattlesWeaponChoiceShowsStep3AndTheLobbyGoesOnAtStep4()
+    {
+        GameRun.FreshSave();
+        GameApp app = GameRun.Start(5f);
+        var battle = (BattleData)app.Stage.stageData;
+        GameRun.Input("drag Canvas 30 0");
+        GameRun.Input("click Skill2/SkillBtns");
+        Assert.Equal("", ActiveSteps());
+
+        BattleEntity[] enemies = battle.entityComponent.players.Where(e => e != battle.playerInfo).ToArray();
+        Kill(battle, enemies[0]);
+        Assert.Equal("Step3", ActiveSteps());
+        GameRun.Input("click Choice1");
+        Assert.Equal("", ActiveSteps());
+        Assert.Equal(3, app.appData.guideData.closeIndex);
+
+        foreach (BattleEntity enemy in enemies.Skip(1)) Kill(battle, enemy);
+        Engine.Run(5.5f);
+        GameRun.Input("click ConfirmBtn");
+        Engine.Run(3f);
+        GameRun.Input("click BtnContinue");
+        Engine.Run(2f);
+
+        Assert.Equal("Step4", ActiveSteps());
+        Assert.Equal((4, 3), SavedGuide());
+    }
+
     [Fact]
     public void TheLobbyGuideStepsFollowInOrderAndAreSaved()
     {

@@ -8,19 +8,16 @@ public static class ScreenAdapter
 {
     public static void TopAddAdapter(RectTransform rect, float value)
     {
-        if (rect == null || value == 0)
-        {
-            return;
-        }
-        Vector2 size = rect.sizeDelta;
-        size.y += value;
-        rect.sizeDelta = size;
-        Vector2 pos = rect.anchoredPosition;
-        pos.y += value / 2;
-        rect.anchoredPosition = pos;
+        MoveEdge(rect, value, 1);
     }
 
     public static void BottomAdapter(RectTransform rect, float value)
+    {
+        MoveEdge(rect, value, -1);
+    }
+
+    //高度加 value, 中心向那条边(上 1, 下 -1)移动 value/2, 另一条边不动
+    private static void MoveEdge(RectTransform rect, float value, int side)
     {
         if (rect == null || value == 0)
         {
@@ -30,7 +27,7 @@ public static class ScreenAdapter
         size.y += value;
         rect.sizeDelta = size;
         Vector2 pos = rect.anchoredPosition;
-        pos.y -= value / 2;
+        pos.y += side * value / 2;
         rect.anchoredPosition = pos;
     }
 }

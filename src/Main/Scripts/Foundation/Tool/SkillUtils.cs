@@ -26,7 +26,7 @@ public class SkillUtils
         skill.searchConfigs.Clear();
 
         SkillConfig config = skill.skillConfig;
-        AddSearchConfig(app, skill, config.SearchRule);
+        AddConfig(skill.searchConfigs, app.configData.searchConfigs, config.SearchRule, out _);
         if (config.PreCastEffects != null)
         {
             for (int i = 0; i < config.PreCastEffects.Count; i++)
@@ -49,13 +49,12 @@ public class SkillUtils
     private static void AddEffectConfig(GameApp app, SkillInfo skill, string id)
     {
         EffectConfig effect;
-        if (id == null || skill.effects.ContainsKey(id) || !app.configData.effectConfigs.TryGetValue(id, out effect))
+        if (!AddConfig(skill.effects, app.configData.effectConfigs, id, out effect))
         {
             return;
         }
-        skill.effects.Add(id, effect);
-        AddFxConfig(app, skill, effect.Fx);
-        AddProjectileConfig(app, skill, effect.Projectile);
+        AddConfig(skill.fxConfigs, app.configData.fxConfigs, effect.Fx, out _);
+        AddConfig(skill.projectileConfigs, app.configData.projectileConfigs, effect.Projectile, out _);
         if (effect.Buff != null)
         {
             for (int i = 0; i < effect.Buff.Count; i++)
@@ -68,13 +67,12 @@ public class SkillUtils
     private static void AddBuffConfig(GameApp app, SkillInfo skill, string id)
     {
         BuffConfig buff;
-        if (id == null || skill.buffConfigs.ContainsKey(id) || !app.configData.buffConfigs.TryGetValue(id, out buff))
+        if (!AddConfig(skill.buffConfigs, app.configData.buffConfigs, id, out buff))
         {
             return;
         }
-        skill.buffConfigs.Add(id, buff);
-        AddFxConfig(app, skill, buff.Fx);
-        AddSearchConfig(app, skill, buff.SearchRule);
+        AddConfig(skill.fxConfigs, app.configData.fxConfigs, buff.Fx, out _);
+        AddConfig(skill.searchConfigs, app.configData.searchConfigs, buff.SearchRule, out _);
         if (buff.Effect != null)
         {
             for (int i = 0; i < buff.Effect.Count; i++)
@@ -84,31 +82,16 @@ public class SkillUtils
         }
     }
 
-    private static void AddProjectileConfig(GameApp app, SkillInfo skill, string id)
+    //技能里还没有且配置里有的才加入(同一个配置只载入一次), 加入了返回true
+    private static bool AddConfig<K, T>(Dictionary<K, T> skillConfigs, Dictionary<K, T> configs, K id, out T config)
     {
-        ProjectileConfig projectile;
-        if (id != null && !skill.projectileConfigs.ContainsKey(id) && app.configData.projectileConfigs.TryGetValue(id, out projectile))
+        config = default(T);
+        if (id == null || skillConfigs.ContainsKey(id) || !configs.TryGetValue(id, out config))
         {
-            skill.projectileConfigs.Add(id, projectile);
+            return false;
         }
-    }
-
-    private static void AddFxConfig(GameApp app, SkillInfo skill, string id)
-    {
-        FxConfig fx;
-        if (id != null && !skill.fxConfigs.ContainsKey(id) && app.configData.fxConfigs.TryGetValue(id, out fx))
-        {
-            skill.fxConfigs.Add(id, fx);
-        }
-    }
-
-    private static void AddSearchConfig(GameApp app, SkillInfo skill, int id)
-    {
-        SearchConfig search;
-        if (!skill.searchConfigs.ContainsKey(id) && app.configData.searchConfigs.TryGetValue(id, out search))
-        {
-            skill.searchConfigs.Add(id, search);
-        }
+        skillConfigs.Add(id, config);
+        return true;
     }
 
     /// <summary>

@@ -39,12 +39,7 @@ public class Android_Call : MonoBehaviour
                 }
             });
         }
-        Promise<object> promise = orderPromise;
-        orderPromise = null;
-        if (promise != null)
-        {
-            promise.Resolve(json);
-        }
+        Answer(ref orderPromise, json);
     }
 
     /// <summary>
@@ -67,12 +62,7 @@ public class Android_Call : MonoBehaviour
         {
             answer = parts[0];
         }
-        Promise<object> promise = payPromise;
-        payPromise = null;
-        if (promise != null)
-        {
-            promise.Resolve(answer);
-        }
+        Answer(ref payPromise, answer);
     }
 
     /// <summary>
@@ -111,12 +101,7 @@ public class Android_Call : MonoBehaviour
             }
             json = JsonConvert.SerializeObject(orders);
         }
-        Promise<object> promise = deliveryPromise;
-        deliveryPromise = null;
-        if (promise != null)
-        {
-            promise.Resolve(json);
-        }
+        Answer(ref deliveryPromise, json);
     }
 
     /// <summary>
@@ -125,8 +110,16 @@ public class Android_Call : MonoBehaviour
     public void VideoCallBack(string result)
     {
         AppLog.Log("视频回调 : " + result);
-        Promise<object> promise = videoPromise;
-        videoPromise = null;
+        Answer(ref videoPromise, result);
+    }
+
+    /// <summary>
+    /// 把结果交给等待的 Promise（只交一次）
+    /// </summary>
+    private static void Answer(ref Promise<object> waiting, string result)
+    {
+        Promise<object> promise = waiting;
+        waiting = null;
         if (promise != null)
         {
             promise.Resolve(result);

@@ -39,7 +39,7 @@ public class BaseMediator : MonoBehaviour
     /// <returns>异步控制器</returns>
     public virtual IPromise DoInit()
     {
-        return Resolved();
+        return Promise.Resolved();
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ public class BaseMediator : MonoBehaviour
     /// <returns>异步控制器</returns>
     public virtual IPromise DoStart()
     {
-        return Resolved();
+        return Promise.Resolved();
     }
 
     /// <summary>
@@ -59,7 +59,7 @@ public class BaseMediator : MonoBehaviour
     {
         _registDataInfo.clearRegist();
         _registDataInfo = new RegistDataInfo();
-        return Resolved();
+        return Promise.Resolved();
     }
 
     public void regist(IData data, string key, Action<object[]> handler)
@@ -70,12 +70,5 @@ public class BaseMediator : MonoBehaviour
     public void unregist(IData data, string key, Action<object[]> handler)
     {
         _registDataInfo.unregist(data, key, handler);
-    }
-
-    private static IPromise Resolved()
-    {
-        Promise promise = new Promise();
-        promise.Resolve();
-        return promise;
     }
 }

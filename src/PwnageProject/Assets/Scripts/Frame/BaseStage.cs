@@ -25,7 +25,7 @@ public class BaseStage
     /// <returns>异步控制器</returns>
     public virtual IPromise DoInit()
     {
-        return Resolved();
+        return Promise.Resolved();
     }
 
     /// <summary>
@@ -43,7 +43,7 @@ public class BaseStage
                 systems[i].DoStart();
             }
         }
-        return Resolved();
+        return Promise.Resolved();
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ public class BaseStage
             _systems.RemoveAt(i);
             system.DoStop();
         }
-        return Resolved();
+        return Promise.Resolved();
     }
 
     /// <summary>
@@ -121,12 +121,5 @@ public class BaseStage
         }
         if (progress != null) progress(1f);
         if (complete != null) complete();
-    }
-
-    private static IPromise Resolved()
-    {
-        Promise promise = new Promise();
-        promise.Resolve();
-        return promise;
     }
 }

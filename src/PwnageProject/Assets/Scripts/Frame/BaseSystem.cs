@@ -48,7 +48,7 @@ public class BaseSystem
     /// <returns>Promise异步回调</returns>
     public virtual IPromise DoInit()
     {
-        return Resolved();
+        return Promise.Resolved();
     }
 
     /// <summary>
@@ -66,7 +66,7 @@ public class BaseSystem
                 mediators[i].DoStart();
             }
         }
-        return Resolved();
+        return Promise.Resolved();
     }
 
     /// <summary>
@@ -87,7 +87,7 @@ public class BaseSystem
             mediator.DoStop();
         }
         clearRegist();
-        return Resolved();
+        return Promise.Resolved();
     }
 
     /// <summary>
@@ -161,12 +161,5 @@ public class BaseSystem
     protected static void Destroy(UnityEngine.Object obj)
     {
         UnityEngine.Object.Destroy(obj);
-    }
-
-    private static IPromise Resolved()
-    {
-        Promise promise = new Promise();
-        promise.Resolve();
-        return promise;
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -36,30 +37,9 @@ public class AppData
         languageData = new LanguageData(configData.languageConfigs);
 
         //宝箱掉落按箱子id分组
-        if (configData.boxByBoxIdConfigs.Count == 0)
-        {
-            foreach (BoxConfig box in configData.boxConfigs.Values)
-            {
-                if (!configData.boxByBoxIdConfigs.ContainsKey(box.BoxID))
-                {
-                    configData.boxByBoxIdConfigs.Add(box.BoxID, new List<BoxConfig>());
-                }
-                configData.boxByBoxIdConfigs[box.BoxID].Add(box);
-            }
-        }
-
+        Group(configData.boxByBoxIdConfigs, configData.boxConfigs.Values, box => box.BoxID);
         //装备词条按强化等级分组
-        if (configData.attributeByLevel.Count == 0)
-        {
-            foreach (AttributeConfig attribute in configData.attributeConfigs.Values)
-            {
-                if (!configData.attributeByLevel.ContainsKey(attribute.Level))
-                {
-                    configData.attributeByLevel.Add(attribute.Level, new List<AttributeConfig>());
-                }
-                configData.attributeByLevel[attribute.Level].Add(attribute);
-            }
-        }
+        Group(configData.attributeByLevel, configData.attributeConfigs.Values, attribute => attribute.Level);
 
         //新手礼包是道具 1020 起连续的几个
         UserInfo.newbieEquipCount = 0;
@@ -69,6 +49,23 @@ public class AppData
         }
 
         shopBoxesData = new ShopBoxesData(configData.shopItemConfigs);
+    }
+
+    //按 key 分组; 配置里已经分好组时不动
+    private static void Group<K, V>(Dictionary<K, List<V>> groups, IEnumerable<V> values, Func<V, K> key)
+    {
+        if (groups.Count > 0)
+        {
+            return;
+        }
+        foreach (V value in values)
+        {
+            if (!groups.ContainsKey(key(value)))
+            {
+                groups.Add(key(value), new List<V>());
+            }
+            groups[key(value)].Add(value);
+        }
     }
 
     public static string GetLangStr(string key)

@@ -34,37 +34,35 @@ public class SkillInfo : IData
 
     public EffectConfig GetEffectConfigById(string id)
     {
-        EffectConfig config;
-        effects.TryGetValue(id, out config);
-        return config;
+        return Find(effects, id);
     }
 
     public BuffConfig GetBuffConfigById(string id)
     {
-        BuffConfig config;
-        buffConfigs.TryGetValue(id, out config);
-        return config;
+        return Find(buffConfigs, id);
     }
 
     public ProjectileConfig GetProjectileConfigById(string id)
     {
-        ProjectileConfig config;
-        projectileConfigs.TryGetValue(id, out config);
-        return config;
+        return Find(projectileConfigs, id);
     }
 
     public FxConfig GetFxConfig(string id)
     {
-        FxConfig config;
-        fxConfigs.TryGetValue(id, out config);
-        return config;
+        return Find(fxConfigs, id);
     }
 
     //技能没有搜索规则时返回null
     public SearchConfig GetSearchConfigById(int id)
     {
-        SearchConfig config;
-        searchConfigs.TryGetValue(id, out config);
+        return Find(searchConfigs, id);
+    }
+
+    //没有这个配置时返回null
+    private static T Find<K, T>(Dictionary<K, T> configs, K id) where T : class
+    {
+        T config;
+        configs.TryGetValue(id, out config);
         return config;
     }
 
