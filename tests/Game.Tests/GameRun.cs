@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Numerics;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -68,6 +70,14 @@ public static class GameRun
     }
 
     public static JObject Saved(string key) => JObject.Parse(PlayerPrefs.GetString(key));
+
+    public static BigInteger SavedCoin() => BigInteger.Parse((string)Saved("user_info")["coin"]);
+
+    public static int SavedDiamonds() => (int)Saved("user_info")["diamonds"];
+
+    // Whether `show` lists the panel among the open ones.
+    public static bool IsOpen(string panel)
+        => Input("show").Split('\n').Last(l => l.StartsWith("open: ")).Substring(6).Trim().Split(", ").Contains(panel);
 
     // What a line of `player` input prints.
     public static string Input(string line)

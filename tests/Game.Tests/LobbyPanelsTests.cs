@@ -12,9 +12,6 @@ public class LobbyPanelsTests
 
     static JToken SavedTask(int id) => GameRun.Saved("task_info")["taskInfos"].First(t => (int)t["Id"] == id);
 
-    static bool PopupOpen() => GameRun.Input("show").Split('\n').Last(l => l.StartsWith("open: ")).Trim()
-        .Substring(6).Split(", ").Contains("RewardMediator");
-
     [Fact]
     public void TheFlightBoxFliesOnItsTimerAndItsRewardIsCreditedAndSaved()
     {
@@ -89,7 +86,7 @@ public class LobbyPanelsTests
         Assert.Equal(1, (int)SavedTask(1)["vedioCount"]);
         Assert.Equal(login.RewardNums[1], (int)GameRun.Saved("task_info")["currentActive"]);
         GameRun.Input("click ItemPrefab(Clone)#8/Btn");        // all claimed: sorted last, its button gives nothing
-        Assert.False(PopupOpen());
+        Assert.False(GameRun.IsOpen("RewardMediator"));
     }
 
     [Fact]
@@ -108,10 +105,10 @@ public class LobbyPanelsTests
         Assert.Equal(430 * 120 / 300f, Engine.FindForInput("ActivePro").GetComponent<RectTransform>().sizeDelta.x, 1);
 
         GameRun.Input("click activeItems1/Btn");                 // 200 points: not yet
-        Assert.False(PopupOpen());
+        Assert.False(GameRun.IsOpen("RewardMediator"));
         GameRun.Input("click activeItems0/Btn");                 // 100 points: its chest opens
         Engine.Run(2f);
-        Assert.True(PopupOpen());
+        Assert.True(GameRun.IsOpen("RewardMediator"));
         GameRun.Input("click txtBtn");
 
         Assert.Equal(1, (int)SavedTask(9)["state"]);
@@ -154,7 +151,7 @@ public class LobbyPanelsTests
         foreach (string line in new[] { "click preItem(Clone)#1/btn_nomal", "click preItem(Clone)#1/btn_video", "click preItem(Clone)#2/btn_nomal" })
         {
             GameRun.Input(line);
-            Assert.False(PopupOpen(), line);
+            Assert.False(GameRun.IsOpen("RewardMediator"), line);
         }
         JToken saved = GameRun.Saved("level_reward")["list"];
         Assert.True((bool)saved[0]["state"] && (bool)saved[0]["state2"]);

@@ -33,10 +33,6 @@ public class MergeTests
     static int?[] SavedSlots() => ((JArray)GameRun.Saved("merge_info")["slots"])
         .Select(s => s["propItemInfo"].Type == JTokenType.Null ? null : (int?)s["propItemInfo"]["PropId"]).ToArray();
 
-    static BigInteger SavedCoin() => BigInteger.Parse((string)GameRun.Saved("user_info")["coin"]);
-
-    static int SavedDiamonds() => (int)GameRun.Saved("user_info")["diamonds"];
-
     [Fact]
     public void BuyingAWeaponTakesItsPriceAndTheNextCostsMore()
     {
@@ -48,7 +44,7 @@ public class MergeTests
 
         GameRun.Input("click buyBtn");
 
-        Assert.Equal(coin - first, SavedCoin());
+        Assert.Equal(coin - first, GameRun.SavedCoin());
         Assert.Equal(new int?[] { 10001, 10001, null }, SavedSlots().Take(3));
         BigInteger second = merge.GetCurrentPrice(10001, gold);
         Assert.Equal(BigInteger.Parse(gold) * 114 / 100, second);
@@ -67,7 +63,7 @@ public class MergeTests
         GameRun.Input("click buyBtn");
         GameRun.Input("wait 0.5");
 
-        Assert.Equal(50 + expected, SavedCoin());
+        Assert.Equal(50 + expected, GameRun.SavedCoin());
         Assert.Null(SavedSlots()[1]);
     }
 
@@ -101,7 +97,7 @@ public class MergeTests
         Assert.DoesNotContain(Engine.SceneObjects(), go => go.GetComponents<MergeEffectMediator>().Length > 0);
         GameRun.Input("click btnContinue");
 
-        Assert.Equal(diamonds + app.configData.itemConfig[10006].RewardDiamond, SavedDiamonds());
+        Assert.Equal(diamonds + app.configData.itemConfig[10006].RewardDiamond, GameRun.SavedDiamonds());
         Assert.Equal(new int?[] { null, 10006 }, SavedSlots().Take(2));
         Assert.Equal(6, (int)GameRun.Saved("merge_info")["MergeLevel"]);
         Assert.Equal(6, GameRun.Start().appData.mergeData.MergeLevel);
@@ -119,7 +115,7 @@ public class MergeTests
         GameRun.Input("click btnDouble");
         GameRun.Input("wait 0.5");
 
-        Assert.Equal(diamonds + int.Parse(rate) * app.configData.itemConfig[10006].RewardDiamond, SavedDiamonds());
+        Assert.Equal(diamonds + int.Parse(rate) * app.configData.itemConfig[10006].RewardDiamond, GameRun.SavedDiamonds());
         Assert.Equal(10006, SavedSlots()[1]);
     }
 
@@ -130,7 +126,7 @@ public class MergeTests
 
         GameRun.Input("drag slots1 deleteBtn");
 
-        Assert.Equal(1000 + BigInteger.Parse(app.configData.itemConfig[10004].Gold), SavedCoin());
+        Assert.Equal(1000 + BigInteger.Parse(app.configData.itemConfig[10004].Gold), GameRun.SavedCoin());
         Assert.Null(SavedSlots()[1]);
     }
 
@@ -142,7 +138,7 @@ public class MergeTests
 
         GameRun.Input("wait 7");
 
-        Assert.Equal(coin + 7 + 15, SavedCoin());
+        Assert.Equal(coin + 7 + 15, GameRun.SavedCoin());
     }
 
     // From merge level 5 a video box comes at 75 s and a weapon box at 90 s.
@@ -254,8 +250,8 @@ public class MergeTests
         GameRun.Input("click purchaseBtn");
         GameRun.Input("click preItem(Clone)#2/purchaseBtn");
 
-        Assert.Equal(50000 - price, SavedCoin());
-        Assert.Equal(diamonds - (app.configData.itemConfig[10005].Diamond + app.configData.gameConfig[36].Value), SavedDiamonds());
+        Assert.Equal(50000 - price, GameRun.SavedCoin());
+        Assert.Equal(diamonds - (app.configData.itemConfig[10005].Diamond + app.configData.gameConfig[36].Value), GameRun.SavedDiamonds());
         Assert.Equal(new int?[] { 10009, 10001, 10005, null }, SavedSlots().Take(4));
         Assert.Contains("tipInLobby: 购买成功", GameRun.Input("show"));
         Assert.Equal(BigNumUtils.ToString(app.appData.mergeData.GetCurrentPrice(10001, app.configData.itemConfig[10001].Gold), 1),
@@ -297,8 +293,8 @@ public class MergeTests
         GameRun.Input("click btnBuy");
         GameRun.Input("wait 0.5");
 
-        Assert.Equal(1000 + gold, SavedCoin());
-        Assert.Equal(diamonds + app.configData.gameConfig[10].Value, SavedDiamonds());
+        Assert.Equal(1000 + gold, GameRun.SavedCoin());
+        Assert.Equal(diamonds + app.configData.gameConfig[10].Value, GameRun.SavedDiamonds());
         Assert.DoesNotContain("BuyDiamondMediator", GameRun.Input("show"));
     }
 }

@@ -27,9 +27,6 @@ public class RankShopTests
         PlayerPrefs.Save();
     }
 
-    static bool IsOpen(string panel)
-        => GameRun.Input("show").Split('\n').Last(l => l.StartsWith("open: ")).Substring(6).Trim().Split(", ").Contains(panel);
-
     static void GiveTickets(int count)
     {
         GameRun.EditSave("item_info", items => ((JArray)items["items"]).Add(new JObject { ["ID"] = Ticket, ["count"] = count,
@@ -117,7 +114,7 @@ public class RankShopTests
         GameRun.Input("click dan");
 
         GameRun.Input("click DanItem(Clone)#1/BtnReward");
-        Assert.True(IsOpen("RewardMediator"));
+        Assert.True(GameRun.IsOpen("RewardMediator"));
         GameRun.Input("click txtBtn");
 
         Assert.Equal(diamonds + app.configData.danConfigs[1].Nums[0], app.appData.userInfo.diamonds);
@@ -136,7 +133,7 @@ public class RankShopTests
         GameRun.Input("click DanItem(Clone)#1/BtnReward");
         GameRun.Input("click DanItem(Clone)#2/BtnReward");
 
-        Assert.False(IsOpen("RewardMediator"));
+        Assert.False(GameRun.IsOpen("RewardMediator"));
         Assert.Equal(diamonds, app.appData.userInfo.diamonds);
         Assert.False((bool)JArray.Parse(PlayerPrefs.GetString("dan_info"))[1]["state"]);
     }
@@ -154,7 +151,7 @@ public class RankShopTests
 
         GameRun.Input("click tryAgainBtn");
         GameRun.Input("wait 4.5");
-        Assert.True(IsOpen("RewardMediator"));
+        Assert.True(GameRun.IsOpen("RewardMediator"));
         Assert.Equal(0, app.appData.userInfo.dialFree);
         GameRun.Input("wait 1.5");
         GameRun.Input("click txtBtn");
@@ -162,14 +159,14 @@ public class RankShopTests
         GameRun.Input("click tryAgainBtn");
         Assert.Equal(0, Count(app, Ticket));
         GameRun.Input("wait 4.5");
-        Assert.True(IsOpen("RewardMediator"));
+        Assert.True(GameRun.IsOpen("RewardMediator"));
         GameRun.Input("wait 1.5");
         GameRun.Input("click txtBtn");
 
         Assert.Contains("playTxt: 再来一次", GameRun.Input("show"));
         GameRun.Input("click tryAgainBtn");
         GameRun.Input("wait 4.5");
-        Assert.True(IsOpen("RewardMediator"));
+        Assert.True(GameRun.IsOpen("RewardMediator"));
     }
 
     // The prize is drawn by weight (prizes of weight 0 never come); a chest shows the box animation, and a plain prize
@@ -208,7 +205,7 @@ public class RankShopTests
 
         GameRun.Input("click items2/Btn");
 
-        Assert.False(IsOpen("RewardMediator"));
+        Assert.False(GameRun.IsOpen("RewardMediator"));
         Assert.False(app.appData.iapData.GetProductByProductId("product_1").isIapRewarded);
         Assert.Equal(diamonds, app.appData.userInfo.diamonds);
         Assert.Equal(0, Count(app, Ticket));
@@ -230,7 +227,7 @@ public class RankShopTests
         {
             AndroidJavaObject.payAnswersPaid = false;
         }
-        Assert.True(IsOpen("RewardMediator"));
+        Assert.True(GameRun.IsOpen("RewardMediator"));
         GameRun.Input("click txtBtn");
 
         Assert.Equal(diamonds + 288, app.appData.userInfo.diamonds);
@@ -309,16 +306,16 @@ public class RankShopTests
     {
         GameRun.StartPastGuide();
         GameRun.Input("click download");
-        Assert.False(IsOpen("DownloadGameMediator"));
+        Assert.False(GameRun.IsOpen("DownloadGameMediator"));
 
         LobbyMediator lobby = Engine.SceneObjects().SelectMany(go => go.GetComponents<LobbyMediator>()).First();
         typeof(LobbyMediator).GetField("downLoadLock", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lobby, "1");
         GameRun.Input("click download");
         GameRun.Input("wait 1");
-        Assert.True(IsOpen("DownloadGameMediator"));
+        Assert.True(GameRun.IsOpen("DownloadGameMediator"));
         Assert.Null(Engine.FindForInput("DownloadGameView(Clone)/BtnNormal"));
 
         GameRun.Input("click DownloadGameView(Clone)/BtnClose");
-        Assert.False(IsOpen("DownloadGameMediator"));
+        Assert.False(GameRun.IsOpen("DownloadGameMediator"));
     }
 }

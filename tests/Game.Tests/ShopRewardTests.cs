@@ -21,10 +21,6 @@ public class ShopRewardTests
         return GameRun.Saved("item_info")["items"].Where(i => (int)i["ID"] == itemId).Sum(i => (int)i["count"]);
     }
 
-    static BigInteger SavedCoin() => BigInteger.Parse((string)GameRun.Saved("user_info")["coin"]);
-
-    static int SavedDiamonds() => (int)GameRun.Saved("user_info")["diamonds"];
-
     // The i-th row a panel made from one prefab (rows share a name, so `player` reaches the last one).
     static GameObject Row(string panel, int index, string child)
         => Engine.FindForInput(panel).transform.GetChild(index).Find(child).gameObject;
@@ -43,7 +39,7 @@ public class ShopRewardTests
         GameRun.Input("click txtBtn");
 
         Assert.DoesNotContain("RewardMediator", GameRun.Input("show"));
-        Assert.Equal(500 - item.config.Price, SavedDiamonds());
+        Assert.Equal(500 - item.config.Price, GameRun.SavedDiamonds());
         Assert.Equal(owned + item.config.Num, SavedOwned(app, item.itemId));
         GameRun.Input("click ShopPrefab(Clone)/BtnBuy");
         Assert.DoesNotContain("RewardMediator", GameRun.Input("show"));
@@ -146,8 +142,8 @@ public class ShopRewardTests
     public void ThePopupCreditsEachKindOnceAndRunsTheHandlerAtClose()
     {
         GameApp app = GameRun.StartPastGuide();
-        BigInteger coin = SavedCoin();
-        int diamonds = SavedDiamonds(), equips = SavedOwned(app, 4001), tickets = SavedOwned(app, 20001), fragments = SavedOwned(app, 5103);
+        BigInteger coin = GameRun.SavedCoin();
+        int diamonds = GameRun.SavedDiamonds(), equips = SavedOwned(app, 4001), tickets = SavedOwned(app, 20001), fragments = SavedOwned(app, 5103);
         RewardData data = Rewards((666, 100), (888, 5), (4001, 1), (20001, 1), (20001, 2), (5103, 3));
         int closed = 0;
         data.hander = () => closed++;
@@ -158,8 +154,8 @@ public class ShopRewardTests
 
         Assert.DoesNotContain("RewardMediator", GameRun.Input("show"));
         Assert.Equal(1, closed);
-        Assert.Equal(coin + 100, SavedCoin());
-        Assert.Equal(diamonds + 5, SavedDiamonds());
+        Assert.Equal(coin + 100, GameRun.SavedCoin());
+        Assert.Equal(diamonds + 5, GameRun.SavedDiamonds());
         Assert.Equal(equips + 1, SavedOwned(app, 4001));
         Assert.Equal(tickets + 3, SavedOwned(app, 20001));
         Assert.Equal(fragments + 3, SavedOwned(app, 5103));
@@ -169,7 +165,7 @@ public class ShopRewardTests
     public void TheDoubleByAdCreditsTwice()
     {
         GameApp app = GameRun.StartPastGuide();
-        BigInteger coin = SavedCoin();
+        BigInteger coin = GameRun.SavedCoin();
         int equips = SavedOwned(app, 4001), fragments = SavedOwned(app, 5103);
         app.Stage.AddSystem(new RewardSystem(Rewards((666, 100), (4001, 1), (5103, 3))));
         Engine.Step();
@@ -177,7 +173,7 @@ public class ShopRewardTests
         GameRun.Input("click BtnThird");
 
         Assert.DoesNotContain("RewardMediator", GameRun.Input("show"));
-        Assert.Equal(coin + 200, SavedCoin());
+        Assert.Equal(coin + 200, GameRun.SavedCoin());
         Assert.Equal(equips + 2, SavedOwned(app, 4001));
         Assert.Equal(fragments + 6, SavedOwned(app, 5103));
     }
@@ -221,8 +217,8 @@ public class ShopRewardTests
         GameApp app = GameRun.StartPastGuide();
         GameRun.Input("click setting");
         InputField code = Engine.FindForInput("Setting(Clone)/code").GetComponent<InputField>();
-        BigInteger coin = SavedCoin();
-        int diamonds = SavedDiamonds(), fragments = SavedOwned(app, 5102);
+        BigInteger coin = GameRun.SavedCoin();
+        int diamonds = GameRun.SavedDiamonds(), fragments = SavedOwned(app, 5102);
 
         foreach (string cd in new[] { "CJ666", "CJ777", "CJ888" })
         {
@@ -234,8 +230,8 @@ public class ShopRewardTests
         GameRun.Input("click Setting(Clone)/btnExchange");
 
         Assert.DoesNotContain("RewardMediator", GameRun.Input("show"));
-        Assert.Equal(diamonds + 100, SavedDiamonds());
-        Assert.Equal(coin + 20000, SavedCoin());
+        Assert.Equal(diamonds + 100, GameRun.SavedDiamonds());
+        Assert.Equal(coin + 20000, GameRun.SavedCoin());
         Assert.Equal(fragments + 10, SavedOwned(app, 5102));
     }
 
@@ -258,8 +254,8 @@ public class ShopRewardTests
     public void TheSupportBoxAfterALostBattleIsGivenByAd()
     {
         GameApp app = GameRun.StartPastGuide();
-        BigInteger coin = SavedCoin();
-        int diamonds = SavedDiamonds(), equips = GameRun.Saved("item_info")["items"].Count(i => (int)i["ID"] / 1000 == 4);
+        BigInteger coin = GameRun.SavedCoin();
+        int diamonds = GameRun.SavedDiamonds(), equips = GameRun.Saved("item_info")["items"].Count(i => (int)i["ID"] / 1000 == 4);
         app.RunWithStage(new LobbyStage(), new LobbyStageData { isBattleFailed = true });
         Engine.Run(1f);
         Assert.Contains("SupportBoxMediator", GameRun.Input("show"));
@@ -269,7 +265,7 @@ public class ShopRewardTests
         GameRun.Input("click txtBtn");
 
         Assert.DoesNotContain("SupportBoxMediator", GameRun.Input("show"));
-        Assert.True(SavedCoin() > coin || SavedDiamonds() > diamonds);
+        Assert.True(GameRun.SavedCoin() > coin || GameRun.SavedDiamonds() > diamonds);
         Assert.Equal(equips + 1, GameRun.Saved("item_info")["items"].Count(i => (int)i["ID"] / 1000 == 4));
     }
 }
