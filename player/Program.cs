@@ -103,7 +103,7 @@ public static class Player
     }
 
     // The active objects' Text contents (name: text), the open panels (the outermost active mediators) and, in a battle,
-    // where the player stands.
+    // where each living fighter stands.
     static void Show(TextWriter output)
     {
         GameObject[] active = Engine.SceneObjects().Where(go => go.activeInHierarchy).ToArray();
@@ -113,7 +113,8 @@ public static class Player
         var panels = active.SelectMany(go => go.GetComponents<BaseMediator>()).Where(m => !HasMediatorAbove(m.transform.parent));
         output.WriteLine("open: " + string.Join(", ", panels.Select(m => m.GetType().Name)));
         if (app.Stage?.stageData is BattleData battle && battle.playerInfo != null)
-            output.WriteLine("player at " + battle.playerInfo.GetComponent<MoveComponent>().pos);
+            foreach (BattleEntity fighter in battle.entityComponent.players.Where(f => f.GetComponent<CurrentAttributeComponent>().IsAlive))
+                output.WriteLine((fighter == battle.playerInfo ? "player" : fighter.nick) + " at " + fighter.GetComponent<MoveComponent>().pos);
     }
 
     static bool HasMediatorAbove(Transform t)
