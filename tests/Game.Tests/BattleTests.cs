@@ -64,6 +64,8 @@ public class BattleTests
         Assert.NotNull(Engine.FindForInput("kaizhan"));
         Assert.Equal(1 + app.configData.gameConfig[39].Value, battle.entityComponent.players.Count);
         Assert.Equal(battle.mapInfo.config.Box, battle.entityComponent.boxes.Count);
+        Assert.All(Engine.SceneObjects().SelectMany(go => go.GetComponents<RoleItemMediator>()), fighter =>    // its own model only
+            Assert.All(new[] { fighter.bodies, fighter.heads, fighter.weapons }, parts => Assert.Single(parts, p => p.gameObject.activeSelf)));
         WeaponInfo gun = battle.playerInfo.GetComponent<WeaponComponent>().CurrentWeapon;
         Assert.Contains("skillNames0: " + gun.itemInfo.config.Name + "\n", trial.Replace("\r", ""));
         string hud = GameRun.Input("show");

@@ -59,6 +59,8 @@ public class HeroGuideTests
         Assert.Contains("Txt_NickName: 星语", GameRun.Input("show"));
         Assert.True(Shown("UIRoleView(Clone)/body_102"));
         Assert.False(Shown("UIRoleView(Clone)/body_101"));
+        Assert.False(Shown("UIRoleView(Clone)/body_103"));
+        Assert.False(Shown("UIRoleView(Clone)/head_101"));
     }
 
     // The arrows walk the owned heroes by id, whatever order the list shows them in (in use first).

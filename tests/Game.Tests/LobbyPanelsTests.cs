@@ -22,6 +22,7 @@ public class LobbyPanelsTests
         BigInteger before = Coin(app);
 
         GameRun.Input("click BtnBox");
+        Assert.Contains("TextNum: ", GameRun.Input("show"));    // the coins, seen before the ad
         GameRun.Input("click BtnReceive");
 
         Assert.True(Coin(app) > before + 100);

@@ -122,6 +122,35 @@ public class RankShopTests
     }
 
     [Fact]
+    public void TheTopDansRowKeepsItsClaim()
+    {
+        GameApp app = GameRun.StartPastGuide();
+        app.appData.userInfo.Dan = 11;
+        int diamonds = app.appData.userInfo.diamonds;
+        GameRun.Input("click dan");
+
+        GameRun.Input("click DanItem(Clone)#11/BtnReward");
+        GameRun.Input("click txtBtn");
+
+        Assert.Equal(diamonds + app.configData.danConfigs[11].Nums[0], app.appData.userInfo.diamonds);
+    }
+
+    // A chest reward opens first; its claim buttons show with the reward.
+    [Fact]
+    public void AChestRewardIsClaimedOnlyOnceTheChestHasOpened()
+    {
+        GameApp app = GameRun.StartPastGuide();
+        app.appData.userInfo.Dan = 3;
+        GameRun.Input("click dan");
+        GameRun.Input("click DanItem(Clone)#3/BtnReward");
+
+        Assert.Contains("no active object txtBtn", GameRun.Input("click txtBtn"));
+        Engine.Run(1.5f);
+        GameRun.Input("click txtBtn");
+        Assert.False(GameRun.IsOpen("RewardMediator"));
+    }
+
+    [Fact]
     public void ADanRewardIsClaimedOnceAndNotBeforeTheDanIsReached()
     {
         GameApp app = GameRun.StartPastGuide();

@@ -209,6 +209,7 @@ public class ResultTests
         var reward = (RewardData)app.Stage.GetBean<RewardSystem>().systemData;
         int diamonds = app.appData.userInfo.diamonds;
         int added = reward.rewardList.Where(r => app.configData.itemConfig[r.ItemId].Type == ItemType.Diamond).Sum(r => (int)r.Count);
+        Engine.Run(1.5f);    // the chest opens before the claim buttons show
         GameRun.Input("click txtBtn");
         Assert.Equal(diamonds + added, app.appData.userInfo.diamonds);
         Assert.DoesNotContain("RewardMediator", GameRun.Input("show"));
