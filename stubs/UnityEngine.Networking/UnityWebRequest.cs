@@ -1,5 +1,7 @@
 // Unity stand-in: UnityEngine.Networking.UnityWebRequest. There is no network here: a request for a local
-// file (a file path or a file:// URL) reads the file; any other URL fails with a network error.
+// file (a file path or a file:// URL) reads the file. With STANDIN_WEB_FOLDER set, the web is that folder:
+// http(s)://HOST/PATH?QUERY reads FOLDER/HOST/PATH, and a missing file answers 404 as a missing page would;
+// without it any other URL fails with a network error.
 using System;
 using System.IO;
 
@@ -10,7 +12,7 @@ namespace UnityEngine.Networking
         private string url;
         public DownloadHandler downloadHandler { get; private set; } = new DownloadHandler();
         public bool isNetworkError { get; private set; }
-        public bool isHttpError => false;  // no HTTP server answers here, so there is never an HTTP status error
+        public bool isHttpError { get; private set; }
         public string error { get; private set; }
 
         public static UnityWebRequest Get(string uri)
@@ -35,7 +37,15 @@ namespace UnityEngine.Networking
                 }
                 catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                 {
-                    Fail("Cannot open file: " + path);
+                    if (url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                    {
+                        isHttpError = true;
+                        error = "HTTP/1.1 404 Not Found";
+                    }
+                    else
+                    {
+                        Fail("Cannot open file: " + path);
+                    }
                 }
             }
             operation.Complete();
@@ -48,7 +58,7 @@ namespace UnityEngine.Networking
             error = message;
         }
 
-        // the file a URL names, or null for a URL that needs the network
+        // the file a URL names (a web URL in the web folder, if set), or null for a URL that needs the network
         private static string LocalPath(string url)
         {
             if (string.IsNullOrEmpty(url))
@@ -58,6 +68,12 @@ namespace UnityEngine.Networking
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
                 return new Uri(url).LocalPath;
+            }
+            string web = Environment.GetEnvironmentVariable("STANDIN_WEB_FOLDER");
+            if (url.Contains("://") && !string.IsNullOrEmpty(web))
+            {
+                Uri uri = new Uri(url);
+                return Path.Combine(web, uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
             }
             return url.Contains("://") ? null : url;
         }

@@ -39,6 +39,7 @@ namespace UnityEngine
             Placeholders.Reset();
             SceneManagement.SceneManager.Reset();
             DG.Tweening.DOTween.Reset();
+            AndroidJavaObject.Reset();
         }
 
         // One frame of FrameTime seconds.

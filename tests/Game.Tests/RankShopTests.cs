@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -328,23 +328,44 @@ public class RankShopTests
 
     // ---- L19 download game ----
 
-    // Without a network the lock text never arrives: the button asks the device (state 0: nothing to do). Had the
-    // lock answered, the panel opens with its download button hidden (no icon) and closes.
+    // Without the web the lock text never arrives ("0"): the button asks the device, which starts the download.
     [Fact]
-    public void WithoutANetworkTheDownloadButtonOpensNoPanelAndThePanelKeepsItsButtonHidden()
+    public void WithoutTheWebTheDownloadButtonStartsTheDownloadOnTheDevice()
     {
-        GameRun.StartPastGuide();
+        GameApp app = GameRun.StartPastGuide();
         GameRun.Input("click download");
-        Assert.False(GameRun.IsOpen("DownloadGameMediator"));
 
-        LobbyMediator lobby = Engine.SceneObjects().SelectMany(go => go.GetComponents<LobbyMediator>()).First();
-        typeof(LobbyMediator).GetField("downLoadLock", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lobby, "1");
-        GameRun.Input("click download");
-        GameRun.Input("wait 1");
-        Assert.True(GameRun.IsOpen("DownloadGameMediator"));
-        Assert.Null(Engine.FindForInput("DownloadGameView(Clone)/BtnNormal"));
-
-        GameRun.Input("click DownloadGameView(Clone)/BtnClose");
         Assert.False(GameRun.IsOpen("DownloadGameMediator"));
+        Assert.Equal(1, app.appData.userInfo.downloadShouYouCount);
+    }
+
+    // The web folder answers the lock "1" and the icon: the panel shows its button, which starts the download once.
+    [Fact]
+    public void TheWebsLockOpensTheDownloadPanelWhoseButtonStartsTheDownloadOnce()
+    {
+        string web = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(web, "cdn.example", "jwlcj"));
+        File.WriteAllText(Path.Combine(web, "cdn.example", "jwlcj", "download_lock.txt"), "1");
+        File.WriteAllBytes(Path.Combine(web, "cdn.example", "download_icon.png"),
+            Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC"));
+        Environment.SetEnvironmentVariable("STANDIN_WEB_FOLDER", web);
+        try
+        {
+            GameApp app = GameRun.StartPastGuide();
+            GameRun.Input("click download");
+            GameRun.Input("click DownloadGameView(Clone)/BtnNormal");
+            Assert.False(GameRun.IsOpen("DownloadGameMediator"));
+            Engine.Run(8f);
+            Assert.Equal(1, (int)GameRun.Saved("user_info")["downloadShouYouCount"]);
+
+            GameRun.Input("click download");
+            GameRun.Input("click DownloadGameView(Clone)/BtnNormal");
+            Assert.Contains("tipInLobby: 正在下载中...", GameRun.Input("show"));
+            Assert.Equal(1, app.appData.userInfo.downloadShouYouCount);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("STANDIN_WEB_FOLDER", null);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
@@ -209,6 +210,27 @@ public class ShopRewardTests
         GameRun.Input("click setting");
         Assert.False(Engine.FindForInput("Setting(Clone)/Music").GetComponent<Toggle>().isOn);
         Assert.False(Engine.FindForInput("Setting(Clone)/Sound").GetComponent<Toggle>().isOn);
+    }
+
+    // A VIVO device's settings show the service panel, whose copy button puts the contact on the clipboard.
+    [Fact]
+    public void OnAVivoDeviceTheServicePanelCopiesTheContact()
+    {
+        Environment.SetEnvironmentVariable("STANDIN_CHANNEL", "VIVO");
+        try
+        {
+            GameRun.StartPastGuide();
+            GameRun.Input("click setting");
+            GameRun.Input("click Setting(Clone)/btnService");
+            Assert.True(GameRun.IsOpen("ServiceMediator"));
+            GameRun.Input("click btnCopy");
+            Assert.Contains("tipInLobby: 复制成功", GameRun.Input("show"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("STANDIN_CHANNEL", null);
+            Config.channelPlatform = ChannelPlatform.DEFAULT;
+        }
     }
 
     [Fact]

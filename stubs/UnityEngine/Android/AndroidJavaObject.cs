@@ -1,12 +1,14 @@
 // Android device stand-in (not Unity's JNI bridge): AndroidJavaClass/AndroidJavaObject answer as the game's
 // native MainActivity (com.ixvanor.unitylibrary.MainActivity) would on a device without a store account:
-// an empty channel, an account id, a device id, status-bar height 0, download state 0, clipboard copy true;
-// vibrate, report events, web views, apk downloads, the leisure area, ad preloads, banners and interstitials
-// do nothing; a rewarded video answers shown and watched.
+// the channel set in STANDIN_CHANNEL (empty if unset), an account id, a device id, status-bar height 0, clipboard
+// copy true; an app's download state is 1 (can be downloaded) until downloadApk is called for it, then 2 (downloading);
+// vibrate, report events, web views, the leisure area, ad preloads, banners and interstitials do nothing; a rewarded
+// video answers shown and watched.
 // The answers the device sends back later (order list, pay, delivery, video) reach the game through the game's own
 // "Android_Call" object, as native UnitySendMessage calls would. `pay` answers unpaid ("0") unless a test's
 // own call has set payAnswersPaid.
 using System;
+using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
@@ -18,6 +20,11 @@ namespace UnityEngine
 
         private const string ACCOUNT_ID = "standin-account";
         private const string DEVICE_ID = "standin-device";
+
+        // the apps whose download was started (by app id)
+        private static readonly HashSet<int> downloading = new HashSet<int>();
+
+        internal static void Reset() => downloading.Clear();
 
         internal readonly string className;
 
@@ -47,6 +54,10 @@ namespace UnityEngine
                     // args: adType; the rewarded video was shown and watched to the end
                     SendToGame("VideoCallBack", "1");
                     break;
+                case "downloadApk":
+                    // args: app id; its download has started
+                    downloading.Add((int)args[0]);
+                    break;
                 case "showBanner":
                 case "hideBanner":
                 case "showInsertAd":
@@ -55,7 +66,6 @@ namespace UnityEngine
                 case "logDot":
                 case "openWebView":
                 case "openPrivacy":
-                case "downloadApk":
                 case "openLeisureArea":
                 case "preloadAd":
                     break;
@@ -71,7 +81,7 @@ namespace UnityEngine
             switch (methodName)
             {
                 case "getChannelName":
-                    answer = "";
+                    answer = Environment.GetEnvironmentVariable("STANDIN_CHANNEL") ?? "";
                     break;
                 case "getAccountInfo":
                     answer = ACCOUNT_ID;
@@ -83,7 +93,7 @@ namespace UnityEngine
                     answer = 0;
                     break;
                 case "getDownloadState":
-                    answer = 0;
+                    answer = downloading.Contains((int)args[0]) ? 2 : 1;
                     break;
                 case "setClipboardData":
                     answer = true;
