@@ -37,7 +37,7 @@ namespace UnityEngine.Networking
                 }
                 catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                 {
-                    if (url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                    if (IsWeb(url))
                     {
                         isHttpError = true;
                         error = "HTTP/1.1 404 Not Found";
@@ -65,18 +65,22 @@ namespace UnityEngine.Networking
             {
                 return null;
             }
-            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            if (!IsWeb(url))
             {
-                return new Uri(url).LocalPath;
+                return url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
             }
             string web = Environment.GetEnvironmentVariable("STANDIN_WEB_FOLDER");
-            if (url.Contains("://") && !string.IsNullOrEmpty(web))
+            if (string.IsNullOrEmpty(web))
             {
-                Uri uri = new Uri(url);
-                return Path.Combine(web, uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
+                return null;
             }
-            return url.Contains("://") ? null : url;
+            Uri uri = new Uri(url);
+            return Path.Combine(web, uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
         }
+
+        // a URL of the web (any scheme but file://), not a local file
+        private static bool IsWeb(string url)
+            => url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>What SendWebRequest returns: a coroutine waits on it until the request is done.</summary>
