@@ -60,7 +60,7 @@ public static class Player
                 }
                 break;
             case "type": Deliver(arg, output, go => Type(go, string.Join(" ", words.Skip(2)))); break;
-            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Step(); break;
+            case "key": if (arg == null) output.WriteLine("key name missing"); else Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Step(); break;
             case "wait": Wait(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); break;
             case "show": Show(output); break;
             case "quit": return false;

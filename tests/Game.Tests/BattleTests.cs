@@ -137,6 +137,7 @@ public class BattleTests
         WeaponInfo gun = battle.playerInfo.GetComponent<WeaponComponent>().CurrentWeapon;
         int ammo = gun.Count;
 
+        Assert.Contains("key name missing", GameRun.Input("key"));
         GameRun.Input("key Space");
         Engine.Run(0.5f);
         Assert.Equal(ammo - 1, gun.Count);
