@@ -71,7 +71,7 @@ public class MergeData : IData
 public Dictionary<int, int> ItemBuyCount = new Dictionary<int, int>();
     public int GetBuyMaxId()
     {
-        int id = Utils.CountRoundRandom(UnlockId-3>10001?(UnlockId-3):UnlockId,UnlockId-1);
+        int id = Utils.CountRoundRandom(UnlockId-3>10001?(UnlockId-3):10001,UnlockId-1);
         if(UnlockId<=10003){
             id = Utils.CountRoundRandom(10001, UnlockId);
         }
@@ -83,7 +83,7 @@ public Dictionary<int, int> ItemBuyCount = new Dictionary<int, int>();
         int numberOfBuys = ItemBuyCount.ContainsKey(Id)?ItemBuyCount[Id]+1 : 1;
         System.Numerics.BigInteger bprice=System.Numerics.BigInteger.Parse(price);
         double result = System.Math.Pow(1.07f,numberOfBuys)*100;
-        return bprice*System.Convert.ToInt32(result)/100;
+        return bprice*new System.Numerics.BigInteger(System.Math.Round(result))/100;
     }
 
     public int GetDiamondPrice(int Id, int price,int config = 10)
