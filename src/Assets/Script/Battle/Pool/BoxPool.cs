@@ -6,10 +6,12 @@ public class BoxPool
     private static Dictionary<string, List<GameObject>> pool = new Dictionary<string, List<GameObject>>();
     private static Transform initParent;
     private static GameObject prefab;
+    private static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
     public static void Init(string name, GameObject gameObject, Transform parentTrans, int num)
     {
         prefab = gameObject;
+        prefabs[name] = gameObject;
         initParent = parentTrans;
         for (int i = 0; i < num; i++)
         {
@@ -28,7 +30,7 @@ public class BoxPool
         IfNullAddList(name);
         if (pool[name].Count <= 0)
         {
-            CreateItem(name, prefab);
+            CreateItem(name, prefabs.ContainsKey(name) ? prefabs[name] : prefab);
         }
         
         GameObject item = pool[name][0];
