@@ -6,10 +6,12 @@ public class DropItemPool
     private static Dictionary<string, List<DropItemMediator>> pool = new Dictionary<string, List<DropItemMediator>>();
     private static Transform initParent;
     private static GameObject prefab;
+    private static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
     public static void Init(string name, GameObject gameObject, Transform parentTrans, int num)
     {
         prefab = gameObject;
+        prefabs[name] = gameObject;
         initParent = parentTrans;
         for (int i = 0; i < num; i++)
         {
@@ -29,7 +31,7 @@ public class DropItemPool
 
         if (pool[name].Count <= 0)
         {
-            CreateItem(name, prefab);
+            CreateItem(name, prefabs.ContainsKey(name) ? prefabs[name] : prefab);
         }
 
         DropItemMediator item = pool[name][0];
