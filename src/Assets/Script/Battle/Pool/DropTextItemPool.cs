@@ -7,10 +7,12 @@ public class DropTextItemPool
     static Transform mainCamera = null;
     private static Transform initParent;
     private static GameObject prefab;
+    static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
     public static void Init(string name, GameObject gameObject, Transform parentTrans, int num)
     {
         prefab = gameObject;
+        prefabs[name] = gameObject;
         initParent = parentTrans;
         for (int i = 0; i < num; i++)
         {
@@ -36,7 +38,7 @@ public class DropTextItemPool
 
         if (pool[name].Count <= 0)
         {
-            CreateItem(name, prefab);
+            CreateItem(name, prefabs.ContainsKey(name) ? prefabs[name] : prefab);
         }
 
         DropTextItemMediator item = pool[name][0];
