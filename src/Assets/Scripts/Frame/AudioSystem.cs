@@ -36,9 +36,11 @@ public class AudioSystem : MonoBehaviour
 
         musicOn = localStorageSystem.GetInt(MUSIC_KEY, 1) == 1;
         MusicVolume = localStorageSystem.GetInt(MusicVolumeStr, 100);
+        SetVolume(MusicVolumeStr, musicOn ? musicVolume : 0);
 
         soundOn = localStorageSystem.GetInt(SOUND_KEY, 1) == 1;
         SoundVolume = localStorageSystem.GetInt(SoundVolumeStr, 100);
+        SetVolume(SoundVolumeStr, soundOn ? soundVolume : 0);
 
         CreateClipTable();
     }
