@@ -73,7 +73,7 @@ public class GetRankDataCmd: MsgCmd
             {
                 var rankList = new List<RankInfo>();
                 rankByCareer.Add(career, rankList);
-                var aiConfigs = app.configData.rankAIConfigs.FindAll((RankAIConfig cfg) => { return cfg.Type == app.appData.rankData.RankType; });
+                var aiConfigs = app.configData.rankAIConfigs.FindAll((RankAIConfig cfg) => { return cfg.Type == type; });
                 var names = RandomString.getRandomNames(20);
                 for (int i = 0; i < 20; i++)
                 {
@@ -114,7 +114,7 @@ public class GetRankDataCmd: MsgCmd
                 for (int i = 0; i < rankList.Count; i++)
                 {
                     rankList[i].Rank = i + 1;
-                    var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == app.appData.rankData.RankType && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
+                    var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == type && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
                     if (reward != null)
                     {
                         rankList[i].PreviewReward = reward.ID;
