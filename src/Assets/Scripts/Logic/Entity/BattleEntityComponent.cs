@@ -141,7 +141,7 @@ public class BattleEntityComponent : IData, IComp
                     // 如果不是存活状态 过来下一次
                     continue;
                 }
-                if (targetEntity is BattleEntity)
+                if (targetEntity is BattleEntity && distanceInfoList[i].distance <= range * range)
                 {
                     if (realDistanceInfo == null || realDistanceInfo.distance > distanceInfoList[i].distance)
                     {
@@ -174,7 +174,7 @@ public class BattleEntityComponent : IData, IComp
                     // 如果不是存活状态 过来下一次
                     continue;
                 }
-                if (targetEntity is BoxEntity)
+                if (targetEntity is BoxEntity && distanceInfoList[i].distance <= range * range)
                 {
                     if (realDistanceInfo == null || realDistanceInfo.distance > distanceInfoList[i].distance)
                     {
@@ -418,8 +418,8 @@ public class BattleEntityComponent : IData, IComp
             //击破数放大100倍
             //击破数相同的话，谁活着谁优先
             //击破数及存活状况相同的话谁后击破也就是lastKillTime值大的优先
-            int curScore = curCurrentAttributeComponent.killCount * 100 + (curCurrentAttributeComponent.IsAlive ? 10 : 0) + (curCurrentAttributeComponent.lastKillTime < newCurrentAttributeComponent.lastKillTime ? 1 : 0);
-            int newScore = newCurrentAttributeComponent.killCount * 100 + (newCurrentAttributeComponent.IsAlive ? 10 : 0) + (newCurrentAttributeComponent.lastKillTime < curCurrentAttributeComponent.lastKillTime ? 1 : 0);
+            int curScore = curCurrentAttributeComponent.killCount * 100 + (curCurrentAttributeComponent.IsAlive ? 10 : 0) + (curCurrentAttributeComponent.lastKillTime > newCurrentAttributeComponent.lastKillTime ? 1 : 0);
+            int newScore = newCurrentAttributeComponent.killCount * 100 + (newCurrentAttributeComponent.IsAlive ? 10 : 0) + (newCurrentAttributeComponent.lastKillTime > curCurrentAttributeComponent.lastKillTime ? 1 : 0);
 
             tempPlayer = newScore > curScore ? players[i] : tempPlayer;
         }
