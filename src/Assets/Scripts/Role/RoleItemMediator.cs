@@ -186,6 +186,14 @@ public class RoleItemMediator : BaseMediator
 
     void RefreshHeroModel()
     {
+        if (currentBody != null)
+        {
+            currentBody.SetActive(false);
+        }
+        if (currentHead != null)
+        {
+            currentHead.SetActive(false);
+        }
         currentBody = bodiesByName[_roleEntity.roleConfig.Body].gameObject;
         currentHead = headsByName[_roleEntity.roleConfig.Head].gameObject;
         currentBody.SetActive(true);
