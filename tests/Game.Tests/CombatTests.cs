@@ -190,6 +190,22 @@ public class CombatTests
         Assert.Equal(hp, Hp(enemy));
     }
 
+    // Hits of one kind on two targets, shown together, each hurt their own target.
+    [Fact]
+    public void HitsShownTogetherEachHurtTheirOwnTarget()
+    {
+        BattleData battle = Battle(out GameApp app);
+        BattleEntity[] enemies = Enemies(battle).Take(2).ToArray();
+        float[] before = enemies.Select(Hp).ToArray();
+        foreach (BattleEntity enemy in enemies)
+        {
+            battle.damageComponent.AddDamage(new DamageInfo { source = battle.playerInfo, target = enemy, value = -10, damageType = DamageType.DAMAGE,
+                skill = Skill(battle.playerInfo, WeaponType.Knife) });
+        }
+        battle.damageComponent.ShowDamage();
+        Assert.Equal(before.Select(hp => hp - 10), enemies.Select(Hp));
+    }
+
     [Fact]
     public void LifeStealHealsTheAttackerAndThornsHurtIt()
     {

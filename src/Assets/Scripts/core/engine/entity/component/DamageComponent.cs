@@ -16,7 +16,7 @@ public class DamageComponent : IData, IComp
 
     public const string SHOW_DAMAGE = "show-damage";
     public List<DamageInfo> damageInfos = new List<DamageInfo>();
-    Dictionary<DamageType, DamageInfo> damgeByType = new Dictionary<DamageType, DamageInfo>();
+    List<DamageInfo> mergedDamages = new List<DamageInfo>();
 
     public void AddDamage(DamageInfo damageInfo)
     {
@@ -47,11 +47,12 @@ public class DamageComponent : IData, IComp
         {
             damageInfoTemp = damageInfos[i];
             DamageInfo damageInfoByType;
-            damgeByType.TryGetValue(damageInfoTemp.damageType, out damageInfoByType);
+            damageInfoByType = mergedDamages.Find(d => d.damageType == damageInfoTemp.damageType &&
+                d.target == damageInfoTemp.target && d.source == damageInfoTemp.source);
             if (damageInfoByType == null)
             {
                 damageInfoByType = damageInfoTemp;
-                damgeByType.Add(damageInfoTemp.damageType, damageInfoByType);
+                mergedDamages.Add(damageInfoByType);
             }
             else
             {
@@ -59,7 +60,7 @@ public class DamageComponent : IData, IComp
             }
         }
 
-        foreach (DamageInfo damageInfo in damgeByType.Values)
+        foreach (DamageInfo damageInfo in mergedDamages)
         {
             AttributeComponent attribute = damageInfo.target.GetComponent<AttributeComponent>();
             CurrentAttributeComponent currentAttribute = damageInfo.target.GetComponent<CurrentAttributeComponent>();
@@ -161,7 +162,7 @@ public class DamageComponent : IData, IComp
             }
         }
 
-        damgeByType.Clear();
+        mergedDamages.Clear();
         damageInfos.Clear();
     }
 
