@@ -148,11 +148,11 @@ public class VirtualListV0 : MonoBehaviour, IDragHandler
             var vec = Content.sizeDelta;
             if (_type == 0)
             {
-                vec.y += 92f * 2.5f / 1.0f;
+                vec.y -= 92f * 2.5f / 1.0f;
             }
             else
             {                        
-                vec.y += 55.2f * 2.5f /1.0f ;
+                vec.y -= 55.2f * 2.5f /1.0f ;
             }
             Content.sizeDelta = vec;
         }
