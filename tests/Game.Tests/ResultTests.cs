@@ -73,7 +73,8 @@ public class ResultTests
         int wins = app.appData.rankData.TodayWin[career];
         battle.playerInfo.drops.Add(ItemUtils.CreateItem(app, 888, 5));
         battle.playerInfo.drops.Add(ItemUtils.CreateItem(app, 4001, 1, 1, 1));
-        int items = app.appData.itemData.items.Count;
+        battle.playerInfo.drops.Add(ItemUtils.CreateItem(app, 5104, 2));
+        int items = app.appData.itemData.items.Count, fragments = app.appData.roleData.GetRoleInfoById(104).fragment;
         Assert.Null(Engine.FindForInput("BtnContinue"));
 
         Win(battle);
@@ -92,6 +93,7 @@ public class ResultTests
         GameRun.Input("click BtnGet");
         Assert.Equal(diamonds + 40, user.diamonds);
         Assert.Equal(items + 2, app.appData.itemData.items.Count);
+        Assert.Equal(fragments + 2, app.appData.roleData.GetRoleInfoById(104).fragment);
         Engine.Run(5f);
         Assert.Equal(2, user.level);
         Assert.Equal(6, user.exp);

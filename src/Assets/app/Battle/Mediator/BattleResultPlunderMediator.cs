@@ -199,6 +199,16 @@ public class BattleResultPlunderMediator : BaseMediator
             switch (item.config.Type)
             {
                 case ItemType.Fragment:
+                    for (int j = 0; j < item.config.Param.Count; j++)
+                    {
+                        RoleInfo roleInfo = app.appData.roleData.GetRoleInfoById(item.config.Param[j]);
+                        if (roleInfo != null)
+                        {
+                            roleInfo.fragment += item.count;
+                            roleInfo.commit();
+                        }
+                    }
+                    new SaveRoleInfoCmd(app).Send();
                     continue;
                 case ItemType.Diamond:
                     app.appData.userInfo.diamonds += item.count;
