@@ -210,6 +210,11 @@ public class GameApp : BaseApp
                
 
 
+            }).Catch(ex =>
+            {
+                AppLog.Log(ex);
+                cpsSystem.EventRequest("1007", "1");
+                cpsSystem.EventRequest("1008", "1");
             });
 
 
