@@ -15,6 +15,10 @@ public class KeepPosAction : InterruptDurationAction
         if (duration > 0)
         {
             duration -= delta;
+            if (duration <= 0)
+            {
+                isComplete = true;
+            }
         }
     }
 
