@@ -32,7 +32,7 @@ public class StretchMoveAction : InterruptDurationUpdateAction
     {
         if (!isComplete)
         {
-            moveDelta += Speed * Time.deltaTime;
+            moveDelta = Speed * Time.deltaTime;
             if (moveSum + moveDelta >= distance)
             {
                 moveDelta = distance - moveSum;
