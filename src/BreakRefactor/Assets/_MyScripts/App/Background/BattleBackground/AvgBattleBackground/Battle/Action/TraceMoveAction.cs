@@ -21,7 +21,7 @@ public class TraceMoveAction : InterruptDurationUpdateAction
         {
             duration -= delta;
             Move();
-            if (duration < 0)
+            if (duration <= 0)
             {
                 isComplete = true;
             }
