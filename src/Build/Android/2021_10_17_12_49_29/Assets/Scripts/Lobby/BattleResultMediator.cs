@@ -71,7 +71,10 @@ public class BattleResultMediator : BaseMediator
 
     public override IPromise DoStop()
     {
-        urs.urm.transform.Find("Camera").localPosition = new Vector3(0F, 1.58F, 3.4F);
+        if (urs != null)
+        {
+            urs.urm.transform.Find("Camera").localPosition = new Vector3(0F, 1.58F, 3.4F);
+        }
         addExps(addExp);
         if (battleData.isFirstBattle == 0)
         {
