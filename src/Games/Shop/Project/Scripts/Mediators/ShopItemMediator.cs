@@ -51,6 +51,9 @@ public class ShopItemMediator : BaseMediator {
 
 
     void OnItemChange ( object[] args ) {
+        if ( shopItemInfo == null ) {
+            return;
+        }
         if ( shopItemInfo.receiveStatus == 1 ) {
             Price.gameObject.SetActive ( false );
             RedPoint.gameObject.SetActive ( false );
