@@ -26,7 +26,7 @@ public class GetAccountInfoCmd : MsgCmd
             AppLog.Log("账号 : " + accountInfo.id);
             app.deviceSystem.accountInfo = accountInfo;
             promise.Resolve(accountInfo);
-        });
+        }).Catch(ex => promise.Reject(ex));
         return promise;
     }
 }
