@@ -62,13 +62,13 @@ public class GetOrderListCmd : MsgCmd
                         }
                     });
                     promise.Resolve(null);
-                });
+                }).Catch(ex => promise.Reject(ex));
             }
             else
             {
                 promise.Resolve(null);
             }
-        });
+        }).Catch(ex => promise.Reject(ex));
         return promise;
     }
 }
