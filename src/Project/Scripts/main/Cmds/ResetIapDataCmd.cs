@@ -38,6 +38,7 @@ public class ResetIapDataCmd : MsgCmd
             }
         });
 
+        promise.Resolve(null);
         return promise;
     }
 }
