@@ -42,6 +42,7 @@ public class ThirdLoginCmd : MsgCmd
             }).
             Catch(err => {
                 AppLog.LogError?.Invoke(err.Message);
+                promise.Reject(err);
             });
         });
 
