@@ -58,7 +58,7 @@ public class UpdateSystem
     {
         for (int i = _updates.Count - 1; i >= 0; i--)
         {
-	        if (_updates[i].GetType() == action.GetType()) {
+	        if (action.Target != null && _updates[i].GetType() == action.Target.GetType()) {
 		        _updates.RemoveAt(i);
 	        }
         }
