@@ -79,6 +79,11 @@ public class MergeTests
 
         Assert.Equal(new int?[] { null, null, 10005, 10003, null, 10005 }, SavedSlots().Take(6));
         Assert.DoesNotContain("NewWeaponMediator", GameRun.Input("show"));
+        // an empty slot starts no drag; one let go on its own slot leaves no target for the next let go off the board
+        GameRun.Input("drag slots0 slots3");
+        GameRun.Input("drag slots2 slots2");
+        GameRun.Input("drag slots5 0 -3000");
+        GameRun.Input("wait 0.5");
         GameRun.Start();
         Assert.Equal(new int?[] { null, null, 10005, 10003, null, 10005 }, SavedSlots().Take(6));
     }

@@ -138,7 +138,7 @@ namespace SYVITRA
         {
             refreshTime = 0;
             stopGuide();
-            if(selectSlot.slotInfo.propItemInfo!=null && selectSlot.slotInfo.propItemInfo.config.EquipType != EquipType.Weapon)
+            if(selectSlot.slotInfo.propItemInfo==null || selectSlot.slotInfo.propItemInfo.config.EquipType != EquipType.Weapon)
             {
                 return;
             }
@@ -206,6 +206,8 @@ namespace SYVITRA
 
             if (endSlot == null || selectSlot == endSlot || selectSlot.slotInfo.propItemInfo.config.ID >= 10035 || app.appData.mergeData.isInNewWeaponShow)
             {
+                selectSlot = null;
+                endSlot = null;
                 return;
             }
             stopGuide();
