@@ -127,6 +127,7 @@ public class FindEntity
 		{
 			Vector3 direction = Quaternion.AngleAxis((float)FindEntity.angles[i], Vector3.up) * component.forward;
 			RaycastHit[] array = Physics.RaycastAll(component.pos, direction, component3.GetSKillRange(component2.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level)));
+			Array.Sort(array, (RaycastHit a, RaycastHit b) => a.distance.CompareTo(b.distance));
 			bool flag = false;
 			for (int j = 0; j < array.Length; j++)
 			{
