@@ -30,7 +30,7 @@ public class DepotMediator : BaseMediator
     private GameObject itemPrefab;
 
     private DepotData skinSystemData;
-    int selected;
+    int selected = -1;
 
 
     public override IPromise DoInit()
