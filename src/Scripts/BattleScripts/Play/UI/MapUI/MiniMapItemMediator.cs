@@ -55,7 +55,8 @@ public class MiniMapItemMediator : BaseMediator
                 this.currentAttributeComponent = null;
             }
             this.OnIsDeadChange(null);
-            this.OnPosChange(null);
+            if (this.moveComponent != null)
+                this.OnPosChange(null);
         }
     }
 
