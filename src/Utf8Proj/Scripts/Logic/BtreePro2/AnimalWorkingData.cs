@@ -502,6 +502,10 @@ public abstract class NOD_Weapon_Chase : ChaseBase
         RoleStatusComponent roleStatus = thisData.player.GetComponent<RoleStatusComponent>();
         AttributeComponent attributeComponent = thisData.player.GetComponent<AttributeComponent>();
         MoveComponent playerMove = thisData.player.GetComponent<MoveComponent>();
+        if (thisData.target == null)
+        {
+            return 1;
+        }
         MoveComponent tarMove = thisData.target.GetComponent<MoveComponent>();
 
         if (thisData.isAttacking)
