@@ -16,6 +16,7 @@ public class LevelWinMediator : BaseMediator
 
 	public override RSG.IPromise DoStart()
     {
+		LevelWin.AddDBEventListener(EventObject.FRAME_EVENT, OnAnimationEventHandler);
 		return base.DoStart();
 	}
 
