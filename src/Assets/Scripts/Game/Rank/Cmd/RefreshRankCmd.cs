@@ -105,7 +105,7 @@ public class RefreshRankCmd: MsgCmd, UpdateAble
                     {
                         rankList[i].Rank = i + 1;
                         rankList[i].PreviewReward = 0;
-                        var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == app.appData.rankData.RankType && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
+                        var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == type && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
                         if (reward != null)
                         {
                             rankList[i].PreviewReward = reward.ID;

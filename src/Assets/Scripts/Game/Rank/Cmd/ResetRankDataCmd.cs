@@ -40,7 +40,7 @@ public class ResetRankDataCmd: MsgCmd
             var rankByCareer = app.appData.rankData.rankByType[(RankType)type];
             foreach (CareerType career in Enum.GetValues(typeof(CareerType)))
             {
-                var aiConfigs = app.configData.rankAIConfigs.FindAll((RankAIConfig cfg) => { return cfg.Type == app.appData.rankData.RankType; });
+                var aiConfigs = app.configData.rankAIConfigs.FindAll((RankAIConfig cfg) => { return cfg.Type == type; });
                 var names = RandomString.getRandomNames(20);
                 List<RankInfo> rankList = rankByCareer[(CareerType)career];
                 int nameIndex = 0;
@@ -84,7 +84,7 @@ public class ResetRankDataCmd: MsgCmd
                 {
                     rankList[i].Rank = i + 1;
                     rankList[i].PreviewReward = 0;
-                    var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == app.appData.rankData.RankType && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
+                    var reward = app.configData.rankRewardConfigs.Find((RankRewardConfig cfg) => { return cfg.Type == type && cfg.Career == career && cfg.Rank == rankList[i].Rank; });
                     if (reward != null)
                     {
                         rankList[i].PreviewReward = reward.ID;
