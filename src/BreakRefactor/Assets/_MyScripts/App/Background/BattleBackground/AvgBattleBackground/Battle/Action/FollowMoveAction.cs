@@ -35,7 +35,7 @@ public class FollowMoveAction : InterruptDurationUpdateAction
             moveComponent.forward = sourceMoveComponent.forward;
             moveComponent.commit();
 
-            if (duration < 0)
+            if (duration <= 0)
             {
                 isComplete = true;
             }
