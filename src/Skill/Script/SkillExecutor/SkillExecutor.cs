@@ -246,7 +246,10 @@ public class SkillExecutor
             EffectConfig effConfig = buffInfo.effectConfig[i];
             if(effConfig.Type != EffectType.Only_Show){
                 BaseEffect baseEffect = GetExecutorByType(effConfig.Type);
-                baseEffect.RemoveBuff(buffInfo.source,target,buffInfo.skill,effConfig);
+                //与加入时(BuffComponent.AddBuff)一样以持有者为来源判断目标, 没加上的效果不移除
+                if(baseEffect.ValidTarget(target,target,effConfig)){
+                    baseEffect.RemoveBuff(buffInfo.source,target,buffInfo.skill,effConfig);
+                }
             }
         }
     }
