@@ -25,7 +25,7 @@ public class FindEntity
 		{
 			return;
 		}
-		MoveComponent component = source.GetComponent<MoveComponent>();
+		MoveComponent moveComponent = source.GetComponent<MoveComponent>();
 		List<BaseEntity> collection = new List<BaseEntity>();
 		FindRangeType type = searchConfigById.Type;
 		if (type != FindRangeType.FrontSector)
@@ -62,8 +62,8 @@ public class FindEntity
 					FindEntity.lastFrontSectorInfo,
 					FindEntity.selfFrontSectorInfo
 				};
-				component.ShowRange(infos);
-				component.commit();
+				moveComponent.ShowRange(infos);
+				moveComponent.commit();
 			}
 		}
 		else
@@ -77,8 +77,8 @@ public class FindEntity
 				FindEntity.frontSectorInfo,
 				FindEntity.selfFrontSectorInfo
 			};
-			component.ShowRange(infos2);
-			component.commit();
+			moveComponent.ShowRange(infos2);
+			moveComponent.commit();
 		}
 	}
 
@@ -99,16 +99,16 @@ public class FindEntity
 		for (int i = 0; i < count; i++)
 		{
 			BaseEntity baseEntity = add[i];
-			bool flag = false;
+			bool contained = false;
 			for (int j = 0; j < soruce.Count; j++)
 			{
 				if (baseEntity == soruce[j])
 				{
-					flag = true;
+					contained = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!contained)
 			{
 				soruce.Add(baseEntity);
 			}
@@ -117,48 +117,48 @@ public class FindEntity
 
 	private static List<BaseEntity> FindRayEntity(BattleData battleData, BaseEntity source, SkillInfo skill)
 	{
-		MoveComponent component = source.GetComponent<MoveComponent>();
-		WeaponComponent component2 = source.GetComponent<WeaponComponent>();
-		AttributeComponent component3 = source.GetComponent<AttributeComponent>();
+		MoveComponent moveComponent = source.GetComponent<MoveComponent>();
+		WeaponComponent weaponComponent = source.GetComponent<WeaponComponent>();
+		AttributeComponent attributeComponent = source.GetComponent<AttributeComponent>();
 		SearchConfig searchConfigById = skill.GetSearchConfigById(skill.skillConfig.SearchRule);
-		skill.targetPoint = component.pos + component.forward * component3.GetSKillRange(component2.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level));
+		skill.targetPoint = moveComponent.pos + moveComponent.forward * attributeComponent.GetSKillRange(weaponComponent.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level));
 		List<BaseEntity> result = new List<BaseEntity>();
 		for (int i = 0; i < FindEntity.angles.Length; i++)
 		{
-			Vector3 direction = Quaternion.AngleAxis((float)FindEntity.angles[i], Vector3.up) * component.forward;
-			RaycastHit[] array = Physics.RaycastAll(component.pos, direction, component3.GetSKillRange(component2.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level)));
-			Array.Sort(array, (RaycastHit a, RaycastHit b) => a.distance.CompareTo(b.distance));
-			bool flag = false;
-			for (int j = 0; j < array.Length; j++)
+			Vector3 direction = Quaternion.AngleAxis(FindEntity.angles[i], Vector3.up) * moveComponent.forward;
+			RaycastHit[] hits = Physics.RaycastAll(moveComponent.pos, direction, attributeComponent.GetSKillRange(weaponComponent.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level)));
+			Array.Sort(hits, (RaycastHit a, RaycastHit b) => a.distance.CompareTo(b.distance));
+			bool found = false;
+			for (int j = 0; j < hits.Length; j++)
 			{
-				RaycastHit raycastHit = array[j];
+				RaycastHit raycastHit = hits[j];
 				if (raycastHit.collider.gameObject.layer != LayerMask.NameToLayer("Player"))
 				{
 					if (raycastHit.collider.gameObject.layer == LayerMask.NameToLayer("Chest"))
 					{
-						BoxItemMediator component4 = raycastHit.collider.GetComponent<BoxItemMediator>();
-						if (component4 != null)
+						BoxItemMediator boxItem = raycastHit.collider.GetComponent<BoxItemMediator>();
+						if (boxItem != null)
 						{
-							result.Add(component4.boxEntity);
+							result.Add(boxItem.boxEntity);
 							skill.targetPoint = raycastHit.point;
-							flag = true;
+							found = true;
 							break;
 						}
 					}
 				}
 				else
 				{
-					RoleItemMediator component5 = raycastHit.collider.GetComponent<RoleItemMediator>();
-					if (!(component5 == null) && component5.roleEntity != source && CampComponent.IsHostile(source, component5.roleEntity))
+					RoleItemMediator roleItem = raycastHit.collider.GetComponent<RoleItemMediator>();
+					if (roleItem != null && roleItem.roleEntity != source && CampComponent.IsHostile(source, roleItem.roleEntity))
 					{
-						result.Add(component5.roleEntity);
+						result.Add(roleItem.roleEntity);
 						skill.targetPoint = raycastHit.point;
-						flag = true;
+						found = true;
 						break;
 					}
 				}
 			}
-			if (flag)
+			if (found)
 			{
 				break;
 			}
@@ -168,32 +168,32 @@ public class FindEntity
 
 	private static List<BaseEntity> FindFrontSectorEntity(BattleData battleData, BaseEntity source, SkillInfo skill)
 	{
-		BattleEntityComponent component = source.GetComponent<BattleEntityComponent>();
-		MoveComponent component2 = source.GetComponent<MoveComponent>();
-		AttributeComponent component3 = source.GetComponent<AttributeComponent>();
-		WeaponComponent component4 = source.GetComponent<WeaponComponent>();
+		BattleEntityComponent entityComponent = source.GetComponent<BattleEntityComponent>();
+		MoveComponent moveComponent = source.GetComponent<MoveComponent>();
+		AttributeComponent attributeComponent = source.GetComponent<AttributeComponent>();
+		WeaponComponent weaponComponent = source.GetComponent<WeaponComponent>();
 		SearchConfig searchConfigById = skill.GetSearchConfigById(skill.skillConfig.SearchRule);
-		FindEntity.frontSectorInfo.SetData(component2.pos, component3.GetSKillRange(component4.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level)), component2.forward, searchConfigById.GetAngle(skill.level));
-		return component.GetRangeEntity(new Func<Vector3, float, bool>(FindEntity.frontSectorInfo.IsInRange), 3);
+		FindEntity.frontSectorInfo.SetData(moveComponent.pos, attributeComponent.GetSKillRange(weaponComponent.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level)), moveComponent.forward, searchConfigById.GetAngle(skill.level));
+		return entityComponent.GetRangeEntity(FindEntity.frontSectorInfo.IsInRange, 3);
 	}
 
 	private static List<BaseEntity> FindSelfRangeEntity(BattleData battleData, BaseEntity source, SkillInfo skill)
 	{
-		BattleEntityComponent component = source.GetComponent<BattleEntityComponent>();
-		MoveComponent component2 = source.GetComponent<MoveComponent>();
-		FindEntity.selfFrontSectorInfo.SetData(component2.pos, 0.5f, component2.forward, 360f);
-		return component.GetRangeEntity(new Func<Vector3, float, bool>(FindEntity.selfFrontSectorInfo.IsInRange), 3);
+		BattleEntityComponent entityComponent = source.GetComponent<BattleEntityComponent>();
+		MoveComponent moveComponent = source.GetComponent<MoveComponent>();
+		FindEntity.selfFrontSectorInfo.SetData(moveComponent.pos, 0.5f, moveComponent.forward, 360f);
+		return entityComponent.GetRangeEntity(FindEntity.selfFrontSectorInfo.IsInRange, 3);
 	}
 
 	private static List<BaseEntity> FindMultistageFrontSector(BattleData battleData, BaseEntity source, SkillInfo skill, int hitIndex)
 	{
-		BattleEntityComponent component = source.GetComponent<BattleEntityComponent>();
-		MoveComponent component2 = source.GetComponent<MoveComponent>();
-		AttributeComponent component3 = source.GetComponent<AttributeComponent>();
-		WeaponComponent component4 = source.GetComponent<WeaponComponent>();
+		BattleEntityComponent entityComponent = source.GetComponent<BattleEntityComponent>();
+		MoveComponent moveComponent = source.GetComponent<MoveComponent>();
+		AttributeComponent attributeComponent = source.GetComponent<AttributeComponent>();
+		WeaponComponent weaponComponent = source.GetComponent<WeaponComponent>();
 		SearchConfig searchConfigById = skill.GetSearchConfigById(skill.skillConfig.SearchRule);
-		float num = component3.GetSKillRange(component4.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level)) * (float)(hitIndex + 1);
-		FindEntity.nowFrontSectorInfo.SetData(component2.pos, num, component2.forward, searchConfigById.GetAngle(skill.level));
-		return component.GetRangeEntity(new Func<Vector3, float, bool>(FindEntity.nowFrontSectorInfo.IsInRange), 3);
+		float range = attributeComponent.GetSKillRange(weaponComponent.CurrentWeapon.itemInfo.config.WeaponType, searchConfigById.GetRange(skill.level)) * (hitIndex + 1);
+		FindEntity.nowFrontSectorInfo.SetData(moveComponent.pos, range, moveComponent.forward, searchConfigById.GetAngle(skill.level));
+		return entityComponent.GetRangeEntity(FindEntity.nowFrontSectorInfo.IsInRange, 3);
 	}
 }
