@@ -13,15 +13,15 @@ public class AddWeaponCmd : MsgCmd
 	{
 		Promise<object> promise = new Promise<object>();
 		BattleEntity battleEntity = args[0] as BattleEntity;
-		int num = (int)args[1];
-		ItemConfig itemConfig = base.app.configData.itemConfig[num];
+		int weaponId = (int)args[1];
+		ItemConfig itemConfig = base.app.configData.itemConfig[weaponId];
 		if (itemConfig.IsPassiveWeapon())
 		{
 			this.addPassiveSkill(battleEntity, itemConfig);
 		}
 		else
 		{
-			this.addWeapon(battleEntity, num);
+			this.addWeapon(battleEntity, weaponId);
 		}
 		promise.Resolve(null);
 		return promise;
@@ -29,20 +29,20 @@ public class AddWeaponCmd : MsgCmd
 
 	private void addWeapon(BattleEntity battleEntity, int weaponId)
 	{
-		WeaponComponent component = battleEntity.GetComponent<WeaponComponent>();
-		WeaponInfo weaponInfo = component.weaponInfos.Find((WeaponInfo w) => w.itemInfo.config.ID == weaponId);
+		WeaponComponent weaponComponent = battleEntity.GetComponent<WeaponComponent>();
+		WeaponInfo weaponInfo = weaponComponent.weaponInfos.Find((WeaponInfo w) => w.itemInfo.config.ID == weaponId);
 		if (weaponInfo == null)
 		{
 			ItemInfo itemInfo = ItemUtils.CreateItem(base.app, weaponId, 1, 0, 0);
 			weaponInfo = new WeaponInfo();
 			weaponInfo.itemInfo = itemInfo;
-			component.weaponInfos.Add(weaponInfo);
-			AttributeComponent component2 = battleEntity.GetComponent<AttributeComponent>();
+			weaponComponent.weaponInfos.Add(weaponInfo);
+			AttributeComponent attributeComponent = battleEntity.GetComponent<AttributeComponent>();
 			battleEntity.GetComponent<CurrentAttributeComponent>();
-			weaponInfo.InitWeapon(component2);
+			weaponInfo.InitWeapon(attributeComponent);
 		}
 		weaponInfo.commit();
-		component.AddWeapon(weaponInfo);
+		weaponComponent.AddWeapon(weaponInfo);
 		if (battleEntity.aIConfig == null)
 		{
 			BattleData battleData = base.app.Stage.stageData as BattleData;
@@ -56,25 +56,25 @@ public class AddWeaponCmd : MsgCmd
 				battleData.skillSelectCount.Add(key, 1);
 			}
 		}
-		component.ChangeWeapon();
+		weaponComponent.ChangeWeapon();
 	}
 
 	private void addPassiveSkill(BattleEntity battleEntity, ItemConfig weaponConfig)
 	{
-		SkillComponent component = battleEntity.GetComponent<SkillComponent>();
+		SkillComponent skillComponent = battleEntity.GetComponent<SkillComponent>();
 		string text = "";
 		for (int i = 0; i < weaponConfig.Original.Count; i++)
 		{
 			text = weaponConfig.Original[i];
-			SkillInfo skillById = component.GetSkillById(text);
+			SkillInfo skillById = skillComponent.GetSkillById(text);
 			if (skillById != null)
 			{
-				component.AddSkillLevel(text, weaponConfig.OriginalLevels[i]);
+				skillComponent.AddSkillLevel(text, weaponConfig.OriginalLevels[i]);
 			}
 			else
 			{
 				skillById = SkillUtils.InitSkill(base.app, text, weaponConfig.OriginalLevels[i], base.app.configData.skillConfigs[text]);
-				component.AddSkill(skillById);
+				skillComponent.AddSkill(skillById);
 			}
 			if (skillById.skillConfig.CastType != CastType.PASSIVE)
 			{
@@ -92,15 +92,15 @@ public class AddWeaponCmd : MsgCmd
 
 	private void showTip(BattleEntity battleEntity, SkillInfo skill, Action handler)
 	{
-		AttributeComponent component = battleEntity.GetComponent<AttributeComponent>();
-		AttributeComponent lastAttributeComponent = new AttributeComponent(component);
-		float maxHpValue = component.maxHpValue;
+		AttributeComponent attributeComponent = battleEntity.GetComponent<AttributeComponent>();
+		AttributeComponent lastAttributeComponent = new AttributeComponent(attributeComponent);
+		float maxHpValue = attributeComponent.maxHpValue;
 		handler.Invoke();
-		float maxHpValue2 = component.maxHpValue;
-		CurrentAttributeComponent component2 = battleEntity.GetComponent<CurrentAttributeComponent>();
-		component2.hp += maxHpValue2 - maxHpValue;
-		component2.hp = Math.Min(component2.hp, component.maxHpValue);
-		component2.commit();
+		float maxHpValue2 = attributeComponent.maxHpValue;
+		CurrentAttributeComponent currentAttribute = battleEntity.GetComponent<CurrentAttributeComponent>();
+		currentAttribute.hp += maxHpValue2 - maxHpValue;
+		currentAttribute.hp = Math.Min(currentAttribute.hp, attributeComponent.maxHpValue);
+		currentAttribute.commit();
 		BattleData battleData = base.app.Stage.stageData as BattleData;
 		if (battleData.IsPlayer(battleEntity))
 		{
@@ -110,7 +110,7 @@ public class AddWeaponCmd : MsgCmd
 			}
 			else
 			{
-				this.addAttribueTips(component, lastAttributeComponent);
+				this.addAttribueTips(attributeComponent, lastAttributeComponent);
 			}
 		}
 	}

@@ -16,7 +16,7 @@ public class GetSelectWeaponsCmd : MsgCmd
 		BattleEntity battleEntity = args[0] as BattleEntity;
 		BattleData battleData = args[1] as BattleData;
 		List<SelectWeaponInfo> list = new List<SelectWeaponInfo>();
-		WeaponComponent component = battleEntity.GetComponent<WeaponComponent>();
+		WeaponComponent weaponComponent = battleEntity.GetComponent<WeaponComponent>();
 		list = this.GetSelectWeapons(battleData, battleEntity);
 		if (list.Count <= 0)
 		{
@@ -27,8 +27,8 @@ public class GetSelectWeaponsCmd : MsgCmd
 		{
 			if (battleEntity.aIConfig == null)
 			{
-				component.setSelectWeapons(list);
-				component.commit();
+				weaponComponent.setSelectWeapons(list);
+				weaponComponent.commit();
 			}
 			else
 			{
@@ -61,12 +61,12 @@ public class GetSelectWeaponsCmd : MsgCmd
 	private List<SelectWeaponInfo> CreateAllWeapons(BattleEntity battleEntity)
 	{
 		List<SelectWeaponInfo> list = new List<SelectWeaponInfo>();
-		WeaponComponent component = battleEntity.GetComponent<WeaponComponent>();
+		WeaponComponent weaponComponent = battleEntity.GetComponent<WeaponComponent>();
 		foreach (ItemConfig itemConfig in base.app.configData.itemConfig.Values)
 		{
 			if (itemConfig.Weight > 0)
 			{
-				WeaponInfo weaponByType = component.GetWeaponByType(itemConfig.WeaponType);
+				WeaponInfo weaponByType = weaponComponent.GetWeaponByType(itemConfig.WeaponType);
 				if (weaponByType == null || weaponByType.itemInfo.config.ID == itemConfig.ID)
 				{
 					list.Add(new SelectWeaponInfo(itemConfig, this.GetWeight(itemConfig, battleEntity)));
@@ -78,18 +78,18 @@ public class GetSelectWeaponsCmd : MsgCmd
 
 	private int GetWeight(ItemConfig weaponConfig, BattleEntity battleEntity)
 	{
-		AttributeComponent component = battleEntity.GetComponent<AttributeComponent>();
-		return weaponConfig.Weight + (int)component.attributeByWeapon[weaponConfig.WeaponType].rate.value;
+		AttributeComponent attributeComponent = battleEntity.GetComponent<AttributeComponent>();
+		return weaponConfig.Weight + (int)attributeComponent.attributeByWeapon[weaponConfig.WeaponType].rate.value;
 	}
 
 	private void GetFirstWeapon(BattleEntity battleEntity, List<SelectWeaponInfo> list, List<SelectWeaponInfo> all)
 	{
 		List<SelectWeaponInfo> list2 = new List<SelectWeaponInfo>();
-		AttributeComponent component = battleEntity.GetComponent<AttributeComponent>();
+		AttributeComponent attributeComponent = battleEntity.GetComponent<AttributeComponent>();
 		foreach (object obj in Enum.GetValues(typeof(WeaponType)))
 		{
 			WeaponType weaponType = (WeaponType)obj;
-			if (component.attributeByWeapon[weaponType].first.value > 0f)
+			if (attributeComponent.attributeByWeapon[weaponType].first.value > 0f)
 			{
 				list2.Add(all.Find((SelectWeaponInfo s) => s.weapenConfig.WeaponType == weaponType));
 			}
@@ -104,8 +104,8 @@ public class GetSelectWeaponsCmd : MsgCmd
 
 	private void GetUnLockWeapon(BattleEntity battleEntity, List<SelectWeaponInfo> list, List<SelectWeaponInfo> all)
 	{
-		WeaponComponent component = battleEntity.GetComponent<WeaponComponent>();
-		List<WeaponInfo> weaponInfos = component.weaponInfos;
+		WeaponComponent weaponComponent = battleEntity.GetComponent<WeaponComponent>();
+		List<WeaponInfo> weaponInfos = weaponComponent.weaponInfos;
 		List<SelectWeaponInfo> list2 = new List<SelectWeaponInfo>();
 		for (int i = 0; i < weaponInfos.Count; i++)
 		{

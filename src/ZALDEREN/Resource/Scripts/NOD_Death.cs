@@ -9,15 +9,15 @@ public class NOD_Death : BTActionLeaf
 	protected override void onEnter(BTWorkData wData)
 	{
 		AIEntityWorkingData aiworkingdata = wData.As<AIEntityWorkingData>();
-		MoveComponent component = aiworkingdata.player.GetComponent<MoveComponent>();
-		component.path.ClearCorners();
-		component.nextPathIndex = 0;
-		component.commit();
-		RoleStatusComponent component2 = aiworkingdata.player.GetComponent<RoleStatusComponent>();
-		component2.isMove = 0;
-		component2.commit();
-		aiworkingdata.dieTime = (float)8;
-		aiworkingdata.disappearTimer = (float)2;
+		MoveComponent moveComponent = aiworkingdata.player.GetComponent<MoveComponent>();
+		moveComponent.path.ClearCorners();
+		moveComponent.nextPathIndex = 0;
+		moveComponent.commit();
+		RoleStatusComponent roleStatus = aiworkingdata.player.GetComponent<RoleStatusComponent>();
+		roleStatus.isMove = 0;
+		roleStatus.commit();
+		aiworkingdata.dieTime = 8f;
+		aiworkingdata.disappearTimer = 2f;
 	}
 
 	protected override int onExecute(BTWorkData wData)
@@ -25,17 +25,17 @@ public class NOD_Death : BTActionLeaf
 		AIEntityWorkingData aiworkingdata = wData.As<AIEntityWorkingData>();
 		aiworkingdata.dieTime -= Time.deltaTime;
 		aiworkingdata.disappearTimer -= Time.deltaTime;
-		if (aiworkingdata.dieTime < (float)0)
+		if (aiworkingdata.dieTime < 0f)
 		{
 			aiworkingdata.battleData.entityComponent.RemovePlayer(aiworkingdata.player);
 			aiworkingdata.battleData.entityComponent.commit();
 		}
-		if (aiworkingdata.disappearTimer < (float)0)
+		if (aiworkingdata.disappearTimer < 0f)
 		{
-			MoveComponent component = aiworkingdata.player.GetComponent<MoveComponent>();
-			Vector3 pos = component.pos + Vector3.down * 0.5f * Time.deltaTime;
-			component.pos = pos;
-			component.commit();
+			MoveComponent moveComponent = aiworkingdata.player.GetComponent<MoveComponent>();
+			Vector3 pos = moveComponent.pos + Vector3.down * 0.5f * Time.deltaTime;
+			moveComponent.pos = pos;
+			moveComponent.commit();
 		}
 		return 0;
 	}

@@ -27,25 +27,25 @@ public class NOD_Escape : BTActionLeaf
 	protected override void onEnter(BTWorkData wData)
 	{
 		AIEntityWorkingData aiworkingdata = wData.As<AIEntityWorkingData>();
-		aiworkingdata.target = aiworkingdata.battleData.entityComponent.GetClosestBattleEntity(aiworkingdata.player, 2147483647f);
-		MoveComponent component = aiworkingdata.player.GetComponent<MoveComponent>();
-		Vector3 zero = Vector3.zero;
+		aiworkingdata.target = aiworkingdata.battleData.entityComponent.GetClosestBattleEntity(aiworkingdata.player, int.MaxValue);
+		MoveComponent moveComponent = aiworkingdata.player.GetComponent<MoveComponent>();
+		Vector3 escapePoint = Vector3.zero;
 		for (int i = 0; i < 20; i++)
 		{
-			zero = Utils.GetRandomPointInRange(aiworkingdata.battleData.entityComponent.safeAreaEntity.GetComponent<MoveComponent>().pos, aiworkingdata.battleData.entityComponent.safeAreaEntity.minRadius - (float)5, aiworkingdata.battleData.entityComponent.safeAreaEntity.radius);
-			NavMesh.CalculatePath(component.pos, zero, -1, component.path);
-			if (component.path.status == NavMeshPathStatus.PathComplete)
+			escapePoint = Utils.GetRandomPointInRange(aiworkingdata.battleData.entityComponent.safeAreaEntity.GetComponent<MoveComponent>().pos, aiworkingdata.battleData.entityComponent.safeAreaEntity.minRadius - 5f, aiworkingdata.battleData.entityComponent.safeAreaEntity.radius);
+			NavMesh.CalculatePath(moveComponent.pos, escapePoint, -1, moveComponent.path);
+			if (moveComponent.path.status == NavMeshPathStatus.PathComplete)
 			{
 				break;
 			}
 		}
-		if (component.path.corners.Length > 0)
+		if (moveComponent.path.corners.Length > 0)
 		{
-			component.nextPathIndex = 0;
-			component.commit();
-			RoleStatusComponent component2 = aiworkingdata.player.GetComponent<RoleStatusComponent>();
-			component2.isMove = 1;
-			component2.commit();
+			moveComponent.nextPathIndex = 0;
+			moveComponent.commit();
+			RoleStatusComponent roleStatus = aiworkingdata.player.GetComponent<RoleStatusComponent>();
+			roleStatus.isMove = 1;
+			roleStatus.commit();
 		}
 		aiworkingdata.escapeTime = Utils.CountRoundRandom(5f, 10f);
 	}
@@ -60,10 +60,10 @@ public class NOD_Escape : BTActionLeaf
 		aiworkingdata.escapeTime -= Time.deltaTime;
 		aiworkingdata.SearchCd -= Time.deltaTime;
 		aiworkingdata.skillTime -= Time.deltaTime;
-		aiworkingdata.skillTime = (float)0;
+		aiworkingdata.skillTime = 0f;
 		aiworkingdata.attackingTime -= Time.deltaTime;
-		aiworkingdata.attackingTime = (float)0;
-		if (aiworkingdata.escapeTime < (float)0)
+		aiworkingdata.attackingTime = 0f;
+		if (aiworkingdata.escapeTime < 0f)
 		{
 			return 1;
 		}
@@ -77,9 +77,9 @@ public class NOD_Escape : BTActionLeaf
 			return;
 		}
 		AIEntityWorkingData aiworkingdata = wData.As<AIEntityWorkingData>();
-		MoveComponent component = aiworkingdata.player.GetComponent<MoveComponent>();
-		component.nextPathIndex = 0;
-		component.path.ClearCorners();
+		MoveComponent moveComponent = aiworkingdata.player.GetComponent<MoveComponent>();
+		moveComponent.nextPathIndex = 0;
+		moveComponent.path.ClearCorners();
 		aiworkingdata.target = null;
 	}
 }

@@ -27,16 +27,16 @@ public class NOD_Patrol : BTActionLeaf
 	protected override void onEnter(BTWorkData wData)
 	{
 		AIEntityWorkingData aiworkingdata = wData.As<AIEntityWorkingData>();
-		MoveComponent component = aiworkingdata.player.GetComponent<MoveComponent>();
-		Vector3 zero = Vector3.zero;
-		if (!aiworkingdata.battleData.entityComponent.isInSafeArea(component.pos))
+		MoveComponent moveComponent = aiworkingdata.player.GetComponent<MoveComponent>();
+		Vector3 targetPos = Vector3.zero;
+		if (!aiworkingdata.battleData.entityComponent.isInSafeArea(moveComponent.pos))
 		{
 			for (int i = 0; i < aiworkingdata.battleData.entityComponent.players.Count; i++)
 			{
 				BattleEntity battleEntity = aiworkingdata.battleData.entityComponent.players[i];
 				if (battleEntity != aiworkingdata.player && aiworkingdata.battleData.entityComponent.isInSafeArea(battleEntity.GetComponent<MoveComponent>().pos))
 				{
-					zero = battleEntity.GetComponent<MoveComponent>().pos;
+					targetPos = battleEntity.GetComponent<MoveComponent>().pos;
 					break;
 				}
 			}
@@ -46,22 +46,22 @@ public class NOD_Patrol : BTActionLeaf
 			Utils.randomList<int>(this.PatrolAngle);
 			for (int j = 0; j < this.PatrolAngle.Count; j++)
 			{
-				Vector3 dir = Quaternion.AngleAxis((float)this.PatrolAngle[j], Vector3.up) * component.forward;
-				zero = component.pos + dir * Utils.CountRoundRandom(8f, 15f);
-				if (aiworkingdata.battleData.entityComponent.isInSafeArea(zero))
+				Vector3 dir = Quaternion.AngleAxis(this.PatrolAngle[j], Vector3.up) * moveComponent.forward;
+				targetPos = moveComponent.pos + dir * Utils.CountRoundRandom(8f, 15f);
+				if (aiworkingdata.battleData.entityComponent.isInSafeArea(targetPos))
 				{
 					break;
 				}
 			}
 		}
-		NavMesh.CalculatePath(component.pos, zero, -1, component.path);
-		if (component.path.corners.Length > 0)
+		NavMesh.CalculatePath(moveComponent.pos, targetPos, -1, moveComponent.path);
+		if (moveComponent.path.corners.Length > 0)
 		{
-			component.nextPathIndex = 0;
-			component.commit();
-			RoleStatusComponent component2 = aiworkingdata.player.GetComponent<RoleStatusComponent>();
-			component2.isMove = 1;
-			component2.commit();
+			moveComponent.nextPathIndex = 0;
+			moveComponent.commit();
+			RoleStatusComponent roleStatus = aiworkingdata.player.GetComponent<RoleStatusComponent>();
+			roleStatus.isMove = 1;
+			roleStatus.commit();
 		}
 		aiworkingdata.patrolTime = Utils.CountRoundRandom(3f, 4f);
 	}
@@ -76,10 +76,10 @@ public class NOD_Patrol : BTActionLeaf
 		aiworkingdata.SearchCd -= Time.deltaTime;
 		aiworkingdata.patrolTime -= Time.deltaTime;
 		aiworkingdata.skillTime -= Time.deltaTime;
-		aiworkingdata.skillTime = (float)0;
+		aiworkingdata.skillTime = 0f;
 		aiworkingdata.attackingTime -= Time.deltaTime;
-		aiworkingdata.attackingTime = (float)0;
-		if (aiworkingdata.patrolTime <= (float)0)
+		aiworkingdata.attackingTime = 0f;
+		if (aiworkingdata.patrolTime <= 0f)
 		{
 			return 1;
 		}
@@ -93,9 +93,9 @@ public class NOD_Patrol : BTActionLeaf
 			return;
 		}
 		AIEntityWorkingData aiworkingdata = wData.As<AIEntityWorkingData>();
-		MoveComponent component = aiworkingdata.player.GetComponent<MoveComponent>();
-		component.path.ClearCorners();
-		component.nextPathIndex = 0;
+		MoveComponent moveComponent = aiworkingdata.player.GetComponent<MoveComponent>();
+		moveComponent.path.ClearCorners();
+		moveComponent.nextPathIndex = 0;
 		if (aiworkingdata.player.aIConfig.MustFightCount < aiworkingdata.battleData.mapInfo.enemyCount)
 		{
 			aiworkingdata.waitTime = Utils.CountRoundRandom(0f, (float)aiworkingdata.player.aIConfig.PatrolWaitTime);

@@ -14,7 +14,7 @@ public class NOD_Wait : BTActionLeaf
 	{
 		AIEntityWorkingData aiworkingdata = wData.As<AIEntityWorkingData>();
 		aiworkingdata.waitTime -= Time.deltaTime;
-		if (aiworkingdata.waitTime < (float)0)
+		if (aiworkingdata.waitTime < 0f)
 		{
 			return 1;
 		}

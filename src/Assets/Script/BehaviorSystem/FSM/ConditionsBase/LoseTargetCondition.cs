@@ -18,7 +18,7 @@ public class LoseTargetCondition : BaseCondition
 		}
 		Vector3 pos = this.fsm.target.GetComponent<MoveComponent>().pos;
 		Vector3 pos2 = this.fsm.GetRoleEntity().GetComponent<MoveComponent>().pos;
-		float num = this.fsm.GetAIConfig().EscapeRange * this.fsm.GetAIConfig().EscapeRange;
-		return Vector3.SqrMagnitude(pos - pos2) > num;
+		float sqrEscapeRange = this.fsm.GetAIConfig().EscapeRange * this.fsm.GetAIConfig().EscapeRange;
+		return Vector3.SqrMagnitude(pos - pos2) > sqrEscapeRange;
 	}
 }

@@ -37,7 +37,7 @@ public class ChaseState : State
 	public override void OnEnter()
 	{
 		this.fsm.chaseTime = 0f;
-		this.fsm.target = this.fsm.GetBattleData().entityComponent.GetClosestBattleEntity(this.fsm.GetRoleEntity(), 2.1474836E+09f);
+		this.fsm.target = this.fsm.GetBattleData().entityComponent.GetClosestBattleEntity(this.fsm.GetRoleEntity(), int.MaxValue);
 		if (this.fsm.target != null)
 		{
 			this.targetAttribute = this.fsm.target.GetComponent<AttributeComponent>();
@@ -47,10 +47,10 @@ public class ChaseState : State
 			this.sourceMove.commit();
 			this.fsm.GetRoleEntity().GetComponent<RoleStatusComponent>().isMove = 1;
 			this.fsm.GetRoleEntity().GetComponent<RoleStatusComponent>().commit();
-			FSMComponent component = this.fsm.target.GetComponent<FSMComponent>();
-			if (component != null && component.target == null)
+			FSMComponent targetFsm = this.fsm.target.GetComponent<FSMComponent>();
+			if (targetFsm != null && targetFsm.target == null)
 			{
-				component.target = this.fsm.GetRoleEntity();
+				targetFsm.target = this.fsm.GetRoleEntity();
 			}
 		}
 	}
@@ -66,10 +66,10 @@ public class ChaseState : State
 		this.fsm.GetRoleEntity().GetComponent<RoleStatusComponent>().commit();
 		if (this.fsm.target != null)
 		{
-			FSMComponent component = this.fsm.target.GetComponent<FSMComponent>();
-			if (component != null && component.target == this.fsm.GetRoleEntity())
+			FSMComponent targetFsm = this.fsm.target.GetComponent<FSMComponent>();
+			if (targetFsm != null && targetFsm.target == this.fsm.GetRoleEntity())
 			{
-				component.target = null;
+				targetFsm.target = null;
 			}
 			this.fsm.target = null;
 		}

@@ -42,7 +42,7 @@ public class EscapeState : State
 
 	public override void OnEnter()
 	{
-		this.fsm.target = this.fsm.GetBattleData().entityComponent.GetClosestBattleEntity(this.fsm.GetRoleEntity(), 2.1474836E+09f);
+		this.fsm.target = this.fsm.GetBattleData().entityComponent.GetClosestBattleEntity(this.fsm.GetRoleEntity(), int.MaxValue);
 		Utils.randomList<int>(this.EscapeAngle);
 		Vector3 rotateDirection = Quaternion.AngleAxis((float)Utils.GetRandomInList<int>(this.EscapeAngle), Vector3.up) * this.moveComponent.forward;
 		this.moveComponent.rotateDirection = rotateDirection;

@@ -39,12 +39,12 @@ public class PatrolState : State
 			float f = Utils.CountRoundRandom(0f, 6.2831855f);
 			float d = 1f * Mathf.Cos(f);
 			float d2 = 1f * Mathf.Sin(f);
-			Vector3 zero = Vector3.zero;
-			zero.x = d;
-			zero.y = 0f;
-			zero.z = d2;
-			zero.Normalize();
-			this.moveComponent.rotateDirection = zero;
+			Vector3 direction = Vector3.zero;
+			direction.x = d;
+			direction.y = 0f;
+			direction.z = d2;
+			direction.Normalize();
+			this.moveComponent.rotateDirection = direction;
 			this.moveComponent.commit();
 			this.roleStatusComponent.isMove = 1;
 			this.roleStatusComponent.commit();
