@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// F7 enemy AI: the behaviour trees of the lobby battle's enemies, the tree library's rules and the conditions.
+// Enemy AI: the behaviour trees of the lobby battle's enemies, the tree library's rules and the conditions.
 public class AITests
 {
     // A lobby battle as `player` starts it.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// F1 start a battle, F2 control, F4 weapon choice, F5 boxes and air drops, F6 safe zone, F8 revive: through the
+// Start a battle, control, weapon choice, boxes and air drops, safe zone, revive: through the
 // lobby's Start (or the first start's guide battle) as `player` starts it.
 public class BattleTests
 {

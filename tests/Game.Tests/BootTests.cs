@@ -3,7 +3,7 @@ using System.Numerics;
 using UnityEngine;
 using Xunit;
 
-// B1 start, B2 daily reset and offline earnings, L1 lobby HUD: through GameApp as `player` starts it.
+// Start, daily reset and offline earnings, lobby HUD: through GameApp as `player` starts it.
 public class BootTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// F3 combat: skills and effects, damage, buffs, kills, loot and the battle HUD, in the guide battle of a fresh save.
+// Combat: skills and effects, damage, buffs, kills, loot and the battle HUD, in the guide battle of a fresh save.
 public class CombatTests
 {
     // The guide battle with its first steps done as a new player does them (the skill slot lets the world run on);

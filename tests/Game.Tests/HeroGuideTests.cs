@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// L16 hero and equipment, L20 lobby hero and weapon models, L21 the guide, L22 the GM panel: through `player` lines.
+// Hero and equipment, lobby hero and weapon models, the guide, the GM panel: through `player` lines.
 public class HeroGuideTests
 {
     static JObject Role(JObject roleInfo, int id) => (JObject)((JArray)roleInfo["roles"]).First(r => (int)r["roleId"] == id);
@@ -34,7 +34,7 @@ public class HeroGuideTests
         return ((int)guide["guideIndex"], (int)guide["closeIndex"]);
     }
 
-    // ---- L16 hero tab ----
+    // ---- hero tab ----
 
     [Fact]
     public void AHeroUnlocksByFragmentsIsClaimedByAdAndChosenAndTheLobbyModelFollows()
@@ -81,7 +81,7 @@ public class HeroGuideTests
         Assert.Equal(3, (int)Role(GameRun.Saved("role_info"), 103)["status"]);
     }
 
-    // ---- L16 equip tab ----
+    // ---- equip tab ----
 
     [Fact]
     public void TheBetterItemReplacesTheWornOneAndComesOffAgain()
@@ -180,7 +180,7 @@ public class HeroGuideTests
             listed.Select(item => item.unique));
     }
 
-    // ---- L20 lobby models ----
+    // ---- lobby models ----
 
     [Fact]
     public void TheLobbyModelsShowTheNewWeaponAndTurnOnADrag()
@@ -199,7 +199,7 @@ public class HeroGuideTests
         Assert.False(Shown("UIWeaponView(Clone)/ModelParent/w_uzi"));
     }
 
-    // ---- L21 guide ----
+    // ---- guide ----
 
     [Fact]
     public void TheGuideBattleShowsItsFirstStepsInOrder()
@@ -323,7 +323,7 @@ public class HeroGuideTests
         Assert.Equal("Step8", ActiveSteps());
     }
 
-    // ---- L22 GM panel ----
+    // ---- GM panel ----
 
     [Fact]
     public void TheGmPanelOnlyOpensWhenSwitchedOnAndItsButtonsChangeTheData()

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// L5 flight box, L6 sign-in, L7 daily tasks, L8 level rewards: from the lobby through the reward popup to the saves.
+// Flight box, sign-in, daily tasks, level rewards: from the lobby through the reward popup to the saves.
 public class LobbyPanelsTests
 {
     static BigInteger Coin(GameApp app) => BigInteger.Parse(app.appData.userInfo.coin);

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// L2 merge board, L3 weapon shop, L4 buy coins / buy diamonds: through the lobby as `player` starts it.
+// Merge board, weapon shop, buy coins / buy diamonds: through the lobby as `player` starts it.
 public class MergeTests
 {
     // A save past the guide whose board holds these items (null: empty; later slots keep the new board's locks).
@@ -282,7 +282,7 @@ public class MergeTests
         Assert.Equal(diamonds, app.appData.userInfo.diamonds);
     }
 
-    // L4: the lobby's add buttons; the coin offer is a weapon two levels down, scaled, plus 1000, over 100.
+    // The lobby's add buttons; the coin offer is a weapon two levels down, scaled, plus 1000, over 100.
     [Fact]
     public void BuyCoinsAndBuyDiamondsAddTheirAmountByAd()
     {

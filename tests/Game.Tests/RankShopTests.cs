@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// L11 rank, L12 dan rewards, L13 lucky wheel, L14 promotion/IAP, L17 depot, L19 download game: through `player` lines.
+// Rank, dan rewards, lucky wheel, promotion/IAP, depot, download game: through `player` lines.
 public class RankShopTests
 {
     const int Ticket = 20001;
@@ -33,7 +33,7 @@ public class RankShopTests
             ["level"] = 0, ["quality"] = 0, ["attributes"] = new JArray(), ["state"] = false, ["unique"] = "ticket" }));
     }
 
-    // ---- L11 rank ----
+    // ---- rank ----
 
     [Fact]
     public void TheRankBoardShowsTwentyRowsAndASettledRewardIsClaimedOnce()
@@ -104,7 +104,7 @@ public class RankShopTests
         Assert.All(Board(app, RankType.Win).Where(r => r.config != null), r => Assert.Equal(RankType.Win, r.config.Type));
     }
 
-    // ---- L12 dan rewards ----
+    // ---- dan rewards ----
 
     [Fact]
     public void AReachedDanRewardIsClaimedThroughThePopupAndSaved()
@@ -167,7 +167,7 @@ public class RankShopTests
         Assert.False((bool)JArray.Parse(PlayerPrefs.GetString("dan_info"))[1]["state"]);
     }
 
-    // ---- L13 lucky wheel ----
+    // ---- lucky wheel ----
 
     [Fact]
     public void TheWheelSpinsFreeThenByTicketThenByAd()
@@ -223,7 +223,7 @@ public class RankShopTests
         Assert.True(plainAfterChest);
     }
 
-    // ---- L14 promotion / IAP ----
+    // ---- promotion / IAP ----
 
     [Fact]
     public void BuyingAProductEndsUnpaidAndGrantsNothing()
@@ -307,7 +307,7 @@ public class RankShopTests
         Assert.Equal(4, Count(app, Ticket));
     }
 
-    // ---- L17 depot ----
+    // ---- depot ----
 
     [Fact]
     public void ChoosingAnOwnedWeaponModelIsSavedAndAnUnownedOneGivesATip()
@@ -326,7 +326,7 @@ public class RankShopTests
         Assert.Contains("State: 展示中", GameRun.Input("show"));
     }
 
-    // ---- L19 download game ----
+    // ---- download game ----
 
     // Without the web the lock text never arrives ("0"): the button asks the device, which starts the download.
     [Fact]

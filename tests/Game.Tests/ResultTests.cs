@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// F9 the battle result: rank, coins, diamonds, exp and level, dan stars, result box, loot screen, back to the lobby;
+// The battle result: rank, coins, diamonds, exp and level, dan stars, result box, loot screen, back to the lobby;
 // the guide battle's way into the lobby. Battles end as the game ends them: the last enemy down, or the player's death.
 public class ResultTests
 {

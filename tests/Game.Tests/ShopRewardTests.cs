@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// L9 shop, L10 reward popup, L15 settings, L18 newbie equipment and support box: through the lobby as `player` joins it.
+// Shop, reward popup, settings, newbie equipment and support box: through the lobby as `player` joins it.
 public class ShopRewardTests
 {
     // What the save holds of an item: the count of an item, or the fragments of the roles a fragment item names.
