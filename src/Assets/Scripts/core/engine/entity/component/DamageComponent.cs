@@ -46,17 +46,16 @@ public class DamageComponent : IData, IComp
         for (int i = 0; i < damageInfos.Count; i++)
         {
             damageInfoTemp = damageInfos[i];
-            DamageInfo damageInfoByType;
-            damageInfoByType = mergedDamages.Find(d => d.damageType == damageInfoTemp.damageType &&
+            DamageInfo mergedDamage = mergedDamages.Find(d => d.damageType == damageInfoTemp.damageType &&
                 d.target == damageInfoTemp.target && d.source == damageInfoTemp.source);
-            if (damageInfoByType == null)
+            if (mergedDamage == null)
             {
-                damageInfoByType = damageInfoTemp;
-                mergedDamages.Add(damageInfoByType);
+                mergedDamage = damageInfoTemp;
+                mergedDamages.Add(mergedDamage);
             }
             else
             {
-                damageInfoByType.value += damageInfoTemp.value;
+                mergedDamage.value += damageInfoTemp.value;
             }
         }
 
