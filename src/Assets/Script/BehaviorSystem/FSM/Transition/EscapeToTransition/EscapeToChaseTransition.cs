@@ -7,6 +7,6 @@ public class EscapeToChaseTransition : BaseTransition
 
 	public override void OnInit()
 	{
-		this.conditions.Add(new HpEscapeCondition(this.fsm, false));
+		this.conditions.Add(new HpEscapeCondition(this.fsm, true));
 	}
 }
