@@ -10,7 +10,7 @@ public class Modifier_Effect_16 : BaseEffect
         }
 
         AttributeComponent comp = target.GetComponent<AttributeComponent>();
-        float value = GetFinalValue(skill.skillConfig.CD, effect, skill.level);
+        float value = GetFinalValue(comp.damageReduce.roleValue + comp.damageReduce.equipValue, effect, skill.level);
         comp.damageReduce.skillValue += value;
     }
 
@@ -22,14 +22,14 @@ public class Modifier_Effect_16 : BaseEffect
         }
         
         AttributeComponent comp = target.GetComponent<AttributeComponent>();
-        float value = GetFinalValue(skill.skillConfig.CD, effect, skill.level);
+        float value = GetFinalValue(comp.damageReduce.roleValue + comp.damageReduce.equipValue, effect, skill.level);
         comp.damageReduce.buffValue += value;
     }
 
     public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
     {
         AttributeComponent comp = target.GetComponent<AttributeComponent>();
-        float value = GetFinalValue(skill.skillConfig.CD, effect, skill.level);
+        float value = GetFinalValue(comp.damageReduce.roleValue + comp.damageReduce.equipValue, effect, skill.level);
         comp.damageReduce.buffValue -= value;
     }
 }
